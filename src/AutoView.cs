@@ -186,10 +186,10 @@ namespace AutoVue
 
                 // The manager is initialised with this form after the document is loaded. Any
                 // exception from it is swallowed, and the form stays open.
-                RALNEVIAManager oManager = null;
+                CWEIManager oManager = null;
                 object oForm = null;
 
-                oManager = new RALNEVIAManager(ref oTools);
+                oManager = new CWEIManager(ref oTools);
                 oForm = this;
                 String sSection = "";
                 oManager.Initialise("AutoVue.dll", "frmAutoView", ref oForm, ref sSection);
