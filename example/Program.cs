@@ -11,7 +11,7 @@ namespace ExampleHost
         {
             if (args.Length < 2)
             {
-                Console.Error.WriteLine("usage: ExampleHost.exe DATABASE view FILE [MARKUP_FOLDER] [DOC_ID] [LATEST true|false] [MARKUP_EDIT_MODE]");
+                Console.Error.WriteLine("usage: ExampleHost.exe DATABASE view FILE [MARKUP_FOLDER] [DOC_ID] [LATEST true|false] [MARKUP_EDIT_MODE]\n       ExampleHost.exe DATABASE compare FILE1 FILE2");
                 return 2;
             }
             Shared.Tools tools = new Shared.Tools(args[0]);
@@ -26,6 +26,12 @@ namespace ExampleHost
                     view.LatestDoc = bool.Parse(Arg(args, 5, "true"));
                     view.MarkupEditMode = int.Parse(Arg(args, 6, "0"));
                     Application.Run(view);
+                    return 0;
+                case "compare":
+                    AutoVue.frmAutoViewCompare compare = new AutoVue.frmAutoViewCompare(ref tools);
+                    compare.File1 = Arg(args, 2, "");
+                    compare.File2 = Arg(args, 3, "");
+                    Application.Run(compare);
                     return 0;
                 default:
                     Console.Error.WriteLine("unknown command: " + args[1]);
