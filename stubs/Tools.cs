@@ -62,7 +62,7 @@ namespace Shared
         }
 
         /// <summary>Fills one table per query. A query starts with the name of its table and a comma;
-        /// "*" leaves the data set's own default name (Table, Table1, ...). Returns 1, else 0 with the error.</summary>
+        /// "*" leaves the data set's own default name (Table, Table1, ...). Returns 1, else -1 with the error.</summary>
         public int GetData(object native, string[] sql, ref DataSet rdsData, ref string rsMessage)
         {
             var db = (SqliteConnection)native;
@@ -84,7 +84,7 @@ namespace Shared
             catch (Exception e)
             {
                 rsMessage = e.Message;
-                return 0;
+                return -1;
             }
         }
 

@@ -4,6 +4,8 @@ using System.Collections.Generic;
 using System.Reflection;
 using System.Windows.Forms;
 
+[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
+
 namespace AutoVue.Tests
 {
     static class Helpers
@@ -23,6 +25,12 @@ namespace AutoVue.Tests
         /// <summary>Runs the action, closing each message box it opens; returns their texts.</summary>
         public static List<string> MessageBoxes(Action action)
         {
+            return MessageBoxes(action, DialogResult.None);
+        }
+
+        /// <summary>Runs the action, answering each message box it opens; returns their texts.</summary>
+        public static List<string> MessageBoxes(Action action, DialogResult answer)
+        {
             var texts = new List<string>();
             var timer = new Timer { Interval = 50 };
             timer.Tick += (s, e) =>
@@ -31,12 +39,24 @@ namespace AutoVue.Tests
                     if (f.GetType().Name == "MessageBoxForm")
                     {
                         texts.Add(Field<string>(f, "msgbox_text"));
-                        f.Close();
+                        if (answer == DialogResult.None) f.Close();
+                        else f.DialogResult = answer;
                     }
             };
             timer.Start();
             try { action(); } finally { timer.Stop(); timer.Dispose(); }
             return texts;
+        }
+
+        /// <summary>Runs one statement on the host database with its values as @p0, @p1, ...</summary>
+        public static void Execute(Shared.Tools tools, string sql, params object[] values)
+        {
+            using (var command = new Mono.Data.Sqlite.SqliteCommand(sql, (Mono.Data.Sqlite.SqliteConnection)tools.Native))
+            {
+                for (int i = 0; i < values.Length; i++)
+                    command.Parameters.AddWithValue("@p" + i, values[i]);
+                command.ExecuteNonQuery();
+            }
         }
 
         static IEnumerable<Form> Cast(this FormCollection forms)

@@ -1,0 +1,40 @@
+// Stand-ins for the host's message catalogue (WMsg) and its shared enumerations. The texts are
+// read from messages.txt (KEY=text), which ships embedded beside this file.
+using System.Collections.Generic;
+using System.IO;
+
+namespace WMsg
+{
+    public static class MsgManager
+    {
+        private static Dictionary<string, string> texts;
+
+        /// <summary>The text stored under the key; an unknown key comes back as itself.</summary>
+        public static string GetMessage(string key)
+        {
+            if (texts == null)
+            {
+                var loaded = new Dictionary<string, string>();
+                using (var reader = new StreamReader(typeof(MsgManager).Assembly.GetManifestResourceStream("messages.txt")))
+                    for (string line = reader.ReadLine(); line != null; line = reader.ReadLine())
+                        if (line.Contains("="))
+                            loaded[line.Substring(0, line.IndexOf('='))] = line.Substring(line.IndexOf('=') + 1);
+                texts = loaded;
+            }
+            string text;
+            return texts.TryGetValue(key, out text) ? text : key;
+        }
+    }
+}
+
+namespace Shared
+{
+    public class Enumerators
+    {
+        public class ControlSettings
+        {
+            /// <summary>The application a print request comes from.</summary>
+            public enum PrintApplication { Autovue, Wrench, Markup, ManageDocuments, CAD }
+        }
+    }
+}
