@@ -36,6 +36,9 @@ namespace AxAUTOVUEXLib
             set { src = value; OnModeChanged(0); Invalidate(); }
         }
 
+        /// <summary>The files sent to the printer so far by any viewer, in order.</summary>
+        public static readonly System.Collections.Generic.List<string> Printed = new System.Collections.Generic.List<string>();
+        public void PrintIt(bool showDialog) { Printed.Add(src); }
         public void EnableMarkup(bool enable) { MarkupEnabled = enable; Invalidate(); }
         public void SetMarkupMode(string markup) { MarkupMode = markup; OnModeChanged(1); Invalidate(); }
         public void ZoomFullResolution() { Zoom = "FullResolution"; Invalidate(); }

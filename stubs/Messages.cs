@@ -37,4 +37,10 @@ namespace Shared
             public enum PrintApplication { Autovue, Wrench, Markup, ManageDocuments, CAD }
         }
     }
+
+    /// <summary>DOC_INFO.DOC_STATUS values.</summary>
+    public enum DocumentStatus { WIP = 0, ISSUED = 1, RELEASED = 3, OBSOLETE = 4 }
+    public enum ErrorCodes { NO_DATASET_FOR_WATERMARK = 5971, NO_RECORD_FOR_WATERMARK = 5972 }
+    public enum ObjectType { WORK_FLOW_JOB = 1 }
+    public enum OperationType { PRINTEDOC = 1 }
 }

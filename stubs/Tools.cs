@@ -24,11 +24,13 @@ namespace Shared
                 command.ExecuteNonQuery();
             oIShowObj = new IShowObj(this);
             ApplicationName = "Document Manager";
+            LoginName = Environment.UserName;
         }
 
         /// <summary>The host's native database connection, handed back to ExecuteSQL and GetData.</summary>
         public object Native { get { return connection; } }
         public string ApplicationName { get; set; }
+        public string LoginName { get; set; }
         public IShowObj oIShowObj { get; private set; }
         /// <summary>The status messages shown so far; an empty one clears the status bar.</summary>
         public IList<string> Messages { get { return messages; } }
@@ -87,6 +89,35 @@ namespace Shared
                 return -1;
             }
         }
+
+        /// <summary>Makes a value safe inside a quoted SQL literal by doubling its quotes.</summary>
+        public string CompileSQL(string value) { return value.Replace("'", "''"); }
+
+        /// <summary>The database's current local date and time; 1, else -1 with the error.</summary>
+        public int GetDate(ref string rsDate, ref string rsMessage)
+        {
+            try
+            {
+                rsDate = Scalar("select datetime('now', 'localtime')").ToString();
+                return 1;
+            }
+            catch (Exception e)
+            {
+                rsMessage = e.Message;
+                return -1;
+            }
+        }
+
+        /// <summary>The message with its error code; when show is true it also goes to the status messages.</summary>
+        public string GetMessage(string message, long code, bool show)
+        {
+            string text = message + " (" + code + ")";
+            if (show) messages.Add(text);
+            return text;
+        }
+
+        /// <summary>Writes diagnostic output.</summary>
+        public void PrintDiagResult(string text) { Console.Error.WriteLine(text); }
 
         internal object Scalar(string sql, params object[] values)
         {
@@ -154,9 +185,53 @@ namespace Shared
         }
     }
 
+    /// <summary>The host's keyboard hook: the keys it currently blocks.</summary>
+    public static class KeyboardEventHandler
+    {
+        public static readonly List<Keys> HookedKeys = new List<Keys>();
+    }
+
+    /// <summary>The host's client settings.</summary>
+    public static class Config
+    {
+        public static bool ShowPrintIconInAutovue = true;
+    }
+
     /// <summary>Reads and writes keys of an INI file.</summary>
     public class iniOperations
     {
+        /// <summary>The short form of an existing file's path (on this system the path itself); 1, else 0 with the error.</summary>
+        public int GetShortPath(string path, ref string rsShortPath, ref string rsMessage)
+        {
+            if (!File.Exists(path)) { rsMessage = "The file " + path + " was not found."; return 0; }
+            rsShortPath = path;
+            return 1;
+        }
+
+        /// <summary>Sets the key in the section, adding either when absent; 1, else 0 with the error.</summary>
+        public int WritePrivateProfileString(string file, string section, string key, string value, ref string rsMessage)
+        {
+            try
+            {
+                var lines = new List<string>(File.Exists(file) ? File.ReadAllLines(file) : new string[0]);
+                int sectionAt = lines.FindIndex(l => string.Equals(l.Trim(), "[" + section + "]", StringComparison.OrdinalIgnoreCase));
+                if (sectionAt < 0) { lines.Add("[" + section + "]"); sectionAt = lines.Count - 1; }
+                int end = sectionAt + 1;
+                while (end < lines.Count && !lines[end].Trim().StartsWith("[")) end++;
+                int keyAt = lines.FindIndex(sectionAt + 1, end - sectionAt - 1, l => l.Contains("=")
+                    && string.Equals(l.Substring(0, l.IndexOf('=')).Trim(), key, StringComparison.OrdinalIgnoreCase));
+                if (keyAt >= 0) lines[keyAt] = key + "=" + value;
+                else lines.Insert(end, key + "=" + value);
+                File.WriteAllLines(file, lines.ToArray());
+                return 1;
+            }
+            catch (Exception e)
+            {
+                rsMessage = e.Message;
+                return 0;
+            }
+        }
+
         /// <summary>Returns 1 with the key's value (empty when absent), else 0 with the error.</summary>
         public int GetPrivateProfileString(string file, string section, string key, ref string rsValue, ref string rsMessage)
         {
@@ -175,6 +250,42 @@ namespace Shared
                         return 1;
                     }
                 }
+                return 1;
+            }
+            catch (Exception e)
+            {
+                rsMessage = e.Message;
+                return 0;
+            }
+        }
+    }
+}
+
+namespace Nucleus_GateWay
+{
+    /// <summary>The host's document gateway; here only the operation log, kept in OPERATION_LOG.</summary>
+    public class cDocument
+    {
+        private readonly Shared.Tools tools;
+        public cDocument(ref Shared.Tools tools) { this.tools = tools; }
+
+        /// <summary>Hands back an empty INPUT_MAIN table shaped like the log.</summary>
+        public int GetSchemaLogOperation(ref DataSet rdsLog, ref string rsMessage)
+        {
+            if (rdsLog == null) rdsLog = new DataSet();
+            return tools.GetData(tools.Native, new[] { "INPUT_MAIN, select PROCESS_ID, OPERATION_TYPE, IDOC_ID, FILE_ID, INT_REV_NO,"
+                + " VERSION_NO, DESCRIPTION from OPERATION_LOG where 0" }, ref rdsLog, ref rsMessage);
+        }
+
+        /// <summary>Writes each INPUT_MAIN row to the log; 1, else 0 with the error.</summary>
+        public int LogOperation(ref DataSet rdsLog, ref string rsMessage)
+        {
+            try
+            {
+                foreach (DataRow row in rdsLog.Tables["INPUT_MAIN"].Rows)
+                    tools.Scalar("insert into OPERATION_LOG (PROCESS_ID, OPERATION_TYPE, IDOC_ID, FILE_ID, INT_REV_NO, VERSION_NO, DESCRIPTION,"
+                        + " LOGIN_NAME) values (@p0, @p1, @p2, @p3, @p4, @p5, @p6, @p7)", row["PROCESS_ID"], row["OPERATION_TYPE"], row["IDOC_ID"],
+                        row["FILE_ID"], row["INT_REV_NO"], row["VERSION_NO"], row["DESCRIPTION"], tools.LoginName);
                 return 1;
             }
             catch (Exception e)

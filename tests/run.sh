@@ -6,6 +6,8 @@ dotnet build example/Example.csproj -nologo -v q
 dotnet build tests/AutoVue.Tests.csproj -nologo -v q
 runner=$(ls "${NUGET_PACKAGES:-$HOME/.nuget/packages}"/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe)
 set +e
+# AutoVueTools.View starts avwin.exe from PATH; the stand-in lives in stubs/avwin.
+export PATH="$PWD/stubs/avwin:$PATH"
 MONO_IOMAP=all xvfb-run -a mono "$runner" tests/bin/Debug/net48/AutoVue.Tests.dll -noappdomain -xml tests/bin/results.xml
 rc=$?
 set -e
