@@ -187,6 +187,24 @@ namespace AutoVue.Tests
             finally { Shared.KeyboardEventHandler.HookedKeys.Clear(); }
         }
 
+        [Fact]
+        public void SelectPrinter_CancelledDialogLeavesNoPrinterChosen()
+        {
+            bool chosen = false;
+            var shown = new System.Collections.Generic.List<string>();
+            var timer = new System.Windows.Forms.Timer { Interval = 100 };
+            timer.Tick += (s, e) =>
+            {
+                foreach (Form form in new System.Collections.Generic.List<Form>(System.Linq.Enumerable.Cast<Form>(Application.OpenForms)))
+                    if (form.Modal) { shown.Add(form.GetType().Name); form.DialogResult = DialogResult.Cancel; }
+            };
+            timer.Start();
+            try { autoVueTools.SelectPrinter(ref chosen); } finally { timer.Dispose(); }
+
+            Assert.NotEmpty(shown);
+            Assert.False(chosen);
+        }
+
         static DataSet Parts(params string[] parts)
         {
             var ds = new DataSet();
