@@ -1609,7 +1609,7 @@ namespace AutoVue
                     // The file-ID variant of the tools call returns the user name and cache path
                     // by ref; a result below 1 aborts.
                     iresult = oTools.ViewDocuments(iFileId, oTools.LoginName, oTools.MainServerID, ref sUserName,
-                           ref sJviewServerName, ref sServerCachePath, System.Type.Missing, ref rsErr);
+                           ref sServerCachePath, ref sJviewServerName, System.Type.Missing, ref rsErr);
 
                     if (iresult < 1)
                     {

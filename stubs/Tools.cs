@@ -10,7 +10,7 @@ using Mono.Data.Sqlite;
 
 namespace Shared
 {
-    public class Tools
+    public partial class Tools
     {
         private readonly SqliteConnection connection;
         private readonly List<string> messages = new List<string>();
@@ -167,6 +167,15 @@ namespace Shared
             Requests.Add("Replace " + docId);
             object state = tools.Scalar("select CHECKED_OUT from DOC_INFO where IDOC_ID = @p0", docId);
             launched = state != null && state.ToString() == "0";
+        }
+
+        /// <summary>The replication cache's download size (SYS_CONFIG.DOWNLOAD_CACHE_SIZE): 1, else 0 when none is set.</summary>
+        public int GetFileRepCacheDtls(ref string rsDownloadCacheSize)
+        {
+            object size = tools.Scalar("select DOWNLOAD_CACHE_SIZE from SYS_CONFIG where DOWNLOAD_CACHE_SIZE is not null");
+            if (size == null) return 0;
+            rsDownloadCacheSize = size.ToString();
+            return 1;
         }
     }
 

@@ -17,7 +17,8 @@ CREATE TABLE IF NOT EXISTS SYS_CONFIG (
     WM_RELESAED TEXT,
     WM_WF_COMPLETED TEXT,
     WM_APPROVED TEXT,
-    WM_UNDER_REVISION TEXT
+    WM_UNDER_REVISION TEXT,
+    DOWNLOAD_CACHE_SIZE TEXT -- the replication cache the host's IShowObj reports
 );
 CREATE TABLE IF NOT EXISTS DOC_INFO (
     IDOC_ID INTEGER PRIMARY KEY,
@@ -71,4 +72,37 @@ CREATE TABLE IF NOT EXISTS OPERATION_LOG (
     DESCRIPTION TEXT,
     LOGIN_NAME TEXT,
     LOGGED_AT TEXT DEFAULT (datetime('now', 'localtime'))
+);
+-- Viewer servers: the web viewer's servlet and applet codebase (read by the plug-in), and the host's
+-- own address of the server and the folder where it keeps the server's file cache.
+CREATE TABLE IF NOT EXISTS CONFIG_JVUE (
+    SERVER_ID INTEGER PRIMARY KEY,
+    SERVER_NAME TEXT,
+    VIEWER_URL TEXT,
+    CACHE_FOLDER TEXT,
+    VUESERVLET_DLL TEXT,
+    JVUE_CODEBASE TEXT
+);
+-- Files in the vault: a document version's file, or a version of an associated file (ASSOCIATED_ID).
+CREATE TABLE IF NOT EXISTS DOC_FILES (
+    FILE_ID INTEGER PRIMARY KEY,
+    IDOC_ID INTEGER,
+    INT_REV_NO INTEGER,
+    VERSION_NO INTEGER,
+    ASSOCIATED_ID INTEGER,
+    FILE_PATH TEXT
+);
+CREATE TABLE IF NOT EXISTS MARKUPS (
+    MARKUP_ID INTEGER PRIMARY KEY,
+    IDOC_ID INTEGER,
+    INT_REV_NO INTEGER,
+    FILE_PATH TEXT
+);
+-- Replicas of vault files in a viewer server's cache (STATUS 2: cached).
+CREATE TABLE IF NOT EXISTS FILE_REP_CACHE (
+    FILE_ID INTEGER,
+    SERVER_ID INTEGER,
+    STATUS INTEGER,
+    CACHE_PATH TEXT,
+    PRIMARY KEY (FILE_ID, SERVER_ID)
 );

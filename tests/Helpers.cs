@@ -2,6 +2,8 @@ using System;
 using System.IO;
 using System.Collections.Generic;
 using System.Reflection;
+using System.Runtime.Remoting.Messaging;
+using System.Runtime.Remoting.Proxies;
 using System.Windows.Forms;
 
 [assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
@@ -67,6 +69,46 @@ namespace AutoVue.Tests
         public static T Field<T>(object owner, string name)
         {
             return (T)owner.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(owner);
+        }
+    }
+
+    /// <summary>Mono's WebBrowser has no engine (its web host is a null browser), so a page written into
+    /// one cannot be read back. This sits in front of the web host and keeps the HTML that the
+    /// DocumentText setter writes into the document element.</summary>
+    sealed class PageRecorder : RealProxy
+    {
+        readonly object inner;
+        readonly PageRecorder owner;
+        public string Html;
+
+        PageRecorder(Type type, object inner, PageRecorder owner) : base(type)
+        {
+            this.inner = inner;
+            this.owner = owner ?? this;
+        }
+
+        public static PageRecorder Attach(WebBrowser browser)
+        {
+            FieldInfo host = typeof(WebBrowserBase).GetField("webHost", BindingFlags.NonPublic | BindingFlags.Instance);
+            var recorder = new PageRecorder(host.FieldType, host.GetValue(browser), null);
+            host.SetValue(browser, recorder.GetTransparentProxy());
+            return recorder;
+        }
+
+        public override IMessage Invoke(IMessage message)
+        {
+            var call = (IMethodCallMessage)message;
+            var method = (MethodInfo)call.MethodBase;
+            object result = null;
+            if (method.Name == "get_Document" || method.Name == "get_DocumentElement")
+                result = new PageRecorder(method.ReturnType, null, owner).GetTransparentProxy();
+            else if (method.Name == "set_OuterHTML")
+                owner.Html = (string)call.Args[0];
+            else if (inner != null)
+                result = method.Invoke(inner, call.Args);
+            else if (method.ReturnType.IsValueType && method.ReturnType != typeof(void))
+                result = Activator.CreateInstance(method.ReturnType);
+            return new ReturnMessage(result, call.Args, call.ArgCount, call.LogicalCallContext, call);
         }
     }
 }
