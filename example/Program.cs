@@ -14,7 +14,9 @@ namespace ExampleHost
                 Console.Error.WriteLine("usage: ExampleHost.exe DATABASE view FILE [MARKUP_FOLDER] [DOC_ID] [LATEST true|false] [MARKUP_EDIT_MODE]\n       ExampleHost.exe DATABASE compare FILE1 FILE2\n       ExampleHost.exe DATABASE printers DOC_NO=SHEET_SIZE..."
                     + "\n       ExampleHost.exe DATABASE external FILE\n       ExampleHost.exe DATABASE bulk IDOC_ID=FILE...\n       ExampleHost.exe DATABASE certificates selected|unselected FILE..."
                     + "\n       ExampleHost.exe DATABASE watermark TEXT [HEADER]\n       ExampleHost.exe DATABASE stamp DOC_NO STATUS REV TEXT [PART_NO=REV_NO...]"
-                    + "\n       ExampleHost.exe DATABASE enableprint|selectprinter\n       ExampleHost.exe DATABASE parts PART_NO=REV_NO...");
+                    + "\n       ExampleHost.exe DATABASE enableprint|selectprinter\n       ExampleHost.exe DATABASE parts PART_NO=REV_NO..."
+                    + "\n       ExampleHost.exe DATABASE webserver SERVER_ID URL CACHE_FOLDER\n       ExampleHost.exe DATABASE addfile FILE_ID DOC_ID REV VER FILE [ASSOCIATED_ID]"
+                    + "\n       ExampleHost.exe DATABASE addmarkup MARKUP_ID DOC_ID REV FILE\n       ExampleHost.exe DATABASE web SERVER_ID JOB IDS... (see README)");
                 return 2;
             }
             Shared.Tools tools = new Shared.Tools(args[0]);
@@ -50,6 +52,12 @@ namespace ExampleHost
                 case "enableprint":
                 case "selectprinter":
                     return Tools(tools, args);
+                case "webserver":
+                case "addfile":
+                case "addmarkup":
+                    return WebSetup(tools, args);
+                case "web":
+                    return Web(tools, args);
                 case "parts":
                     AutoVue.frmSelectHeaderPart picker = new AutoVue.frmSelectHeaderPart();
                     picker.Parts = Stamp(args, 2, "", "", "", "");
@@ -134,6 +142,127 @@ namespace ExampleHost
                 Console.WriteLine("printed: " + printed);
             if (documents != null) Report(documents);
             return result == 1 ? 0 : 1;
+        }
+
+        /// <summary>Writes the host's own data for the web viewer: a viewer server at URL (servlet URL/servlet/VueServlet,
+        /// codebase URL/) with its cache folder and the replication cache, a file in the vault, or a markup.</summary>
+        static int WebSetup(Shared.Tools tools, string[] args)
+        {
+            switch (args[1])
+            {
+                case "webserver":
+                    Execute(tools, "insert or replace into CONFIG_JVUE values (@p0, @p1, @p1, @p2, @p1 || '/servlet/VueServlet', @p1 || '/')",
+                        int.Parse(args[2]), args[3], System.IO.Path.GetFullPath(args[4]));
+                    Execute(tools, "insert into SYS_CONFIG (DOWNLOAD_CACHE_SIZE) select '100' where not exists (select 1 from SYS_CONFIG where DOWNLOAD_CACHE_SIZE is not null)");
+                    break;
+                case "addfile":
+                    Execute(tools, "insert or replace into DOC_FILES values (@p0, @p1, @p2, @p3, @p4, @p5)", int.Parse(args[2]), int.Parse(args[3]),
+                        int.Parse(args[4]), int.Parse(args[5]), args.Length > 7 ? (object)int.Parse(args[7]) : DBNull.Value, System.IO.Path.GetFullPath(args[6]));
+                    break;
+                case "addmarkup":
+                    Execute(tools, "insert or replace into MARKUPS values (@p0, @p1, @p2, @p3)", int.Parse(args[2]), int.Parse(args[3]), int.Parse(args[4]),
+                        System.IO.Path.GetFullPath(args[5]));
+                    break;
+            }
+            return 0;
+        }
+
+        /// <summary>Opens the web viewer window frmJview as the host does, on the file rows it holds for the ids.</summary>
+        static int Web(Shared.Tools tools, string[] args)
+        {
+            AutoVue.frmJview viewer = new AutoVue.frmJview(ref tools);
+            int server = int.Parse(args[2]);
+            string job = args[3];
+            int[] ids = Array.ConvertAll(args, a => { int n; return int.TryParse(a, out n) ? n : 0; });
+            string error = "", html = "", user = "", file = "";
+            int result = 1;
+            System.Data.DataSet printed = null;
+            switch (job)
+            {
+                case "view":
+                    result = viewer.ViewDocuments(ids[4], ids[5], ids[6], server, Details(tools, server, "IDOC_ID", ids[4]), ref error);
+                    break;
+                case "viewfile":
+                    viewer.ViewDocuments(ids[4], server, Details(tools, server, "FILE_ID", ids[4]), ref error);
+                    break;
+                case "preview":
+                    result = viewer.PreviewViewDocuments(ids[4], ids[5], ids[6], server, Details(tools, server, "IDOC_ID", ids[4]), ref html, ref error);
+                    break;
+                case "associated":
+                    if (args.Length > 5) viewer.View_Associated(ids[4], ids[5], server, Details(tools, server, "ASSOCIATED_ID", ids[4]), ref error);
+                    else viewer.View_Associated(ids[4], server, Details(tools, server, "ASSOCIATED_ID", ids[4]), ref error);
+                    break;
+                case "previewassociated":
+                    viewer.PreView_Associated(ids[4], server, Details(tools, server, "ASSOCIATED_ID", ids[4]), ref html, ref error);
+                    break;
+                case "markup":
+                    result = viewer.CreateMarkup(ids[4], ids[5], ids[6], server, Details(tools, server, "IDOC_ID", ids[4]), ref user, ref file, ref error);
+                    Console.WriteLine("markup session " + user + " on " + file);
+                    break;
+                case "markups":
+                    viewer.ViewMarkups(ids[4], ids[5], new System.Collections.Generic.List<int>(ids).GetRange(6, ids.Length - 6).ToArray(), server,
+                        Details(tools, server, "IDOC_ID", ids[4]), ref error);
+                    break;
+                case "markup1":
+                    viewer.ViewMarkups(ids[4], ids[5], ids[6], ids[7], server, Details(tools, server, "IDOC_ID", ids[4]), ref error);
+                    break;
+                case "compare":
+                    System.Data.DataSet pair = Details(tools, server, "FILE_ID", ids[4], ids[5]);
+                    viewer.CompareDocument(pair, server, pair, ref error);
+                    break;
+                case "print":
+                    System.Data.DataTable rows = new System.Data.DataTable("DOCUMENTS");
+                    foreach (string column in new[] { "IDOC_ID", "IS_PERMITTED", "SHEET_SIZE", "PRINTER_NAME" }) rows.Columns.Add(column);
+                    System.Collections.Generic.List<int> docs = new System.Collections.Generic.List<int>();
+                    for (int i = 4; i < args.Length; i++)
+                    {
+                        string[] parts = args[i].Split('=');
+                        rows.Rows.Add(parts[0], null, parts.Length > 1 ? parts[1] : null, parts.Length > 2 ? parts[2] : null);
+                        docs.Add(int.Parse(parts[0]));
+                    }
+                    System.Data.DataSet print = new System.Data.DataSet();
+                    print.Tables.Add(rows);
+                    result = viewer.printDocumentServer(new System.Collections.ArrayList(docs), server, print, Details(tools, server, "IDOC_ID", docs.ToArray()), ref printed, ref error);
+                    break;
+            }
+            if (viewer.Visible) Application.Run(viewer);
+            Console.WriteLine("result " + result + (error == "" ? "" : ": " + error));
+            if (html != "") Console.WriteLine(html);
+            if (printed != null) Report(printed);
+            string name = "", url = "", cache = "", message = "";
+            tools.GetViewerServerDetails(server, ref name, ref url, ref cache, ref message);
+            if (System.IO.Directory.Exists(cache))
+                foreach (string kept in System.IO.Directory.GetFiles(cache, "*", System.IO.SearchOption.AllDirectories))
+                    Console.WriteLine("cached: " + kept);
+            return result == 1 && error == "" ? 0 : 1;
+        }
+
+        /// <summary>The file rows the host holds for the ids (FILE_ID, and SERVER_ID and STATUS where the server caches the file).</summary>
+        static System.Data.DataSet Details(Shared.Tools tools, int server, string column, params int[] ids)
+        {
+            System.Data.DataSet details = new System.Data.DataSet();
+            System.Data.DataTable table = details.Tables.Add("FILES");
+            using (Mono.Data.Sqlite.SqliteCommand command = new Mono.Data.Sqlite.SqliteCommand("select f.FILE_ID, c.SERVER_ID, c.STATUS from DOC_FILES f"
+                + " left join FILE_REP_CACHE c on c.FILE_ID = f.FILE_ID and c.SERVER_ID = @server where f." + column + " in (select value from json_each(@ids))",
+                (Mono.Data.Sqlite.SqliteConnection)tools.Native))
+            {
+                command.Parameters.AddWithValue("@server", server);
+                command.Parameters.AddWithValue("@ids", "[" + string.Join(",", ids) + "]");
+                foreach (string name in new[] { "FILE_ID", "SERVER_ID", "STATUS" }) table.Columns.Add(name, typeof(long));
+                using (System.Data.IDataReader reader = command.ExecuteReader())
+                    while (reader.Read()) table.Rows.Add(reader[0], reader[1], reader[2]);
+            }
+            return details;
+        }
+
+        static void Execute(Shared.Tools tools, string sql, params object[] values)
+        {
+            using (Mono.Data.Sqlite.SqliteCommand command = new Mono.Data.Sqlite.SqliteCommand(sql, (Mono.Data.Sqlite.SqliteConnection)tools.Native))
+            {
+                for (int i = 0; i < values.Length; i++)
+                    command.Parameters.AddWithValue("@p" + i, values[i]);
+                command.ExecuteNonQuery();
+            }
         }
 
         /// <summary>The tables the data-set overload of SetAutoViewWaterMark reads: the document, the watermark
