@@ -197,6 +197,62 @@ namespace AutoVue.Tests
         }
 
         [Fact]
+        public void SatelliteServer_IsReachedAtItsAddress_AndClearedThroughTheLogOnServer()
+        {
+            string satellite = Path.Combine(dir, "satellite");
+            Helpers.Execute(tools, "insert into CONFIG_JVUE values (2, 'branch', 'http://127.0.0.1:5081/jvue', @p0, @p1, @p2)", satellite, Servlet, Codebase);
+            tools.ServerID = 2;
+            Assert.Equal(1, form.ViewDocuments(5, 1, 1, 2, Details(11), ref err));
+            string copy = Path.Combine(satellite, tools.LoginName + "_1", "11_a.dwg");
+            Assert.Contains("server://" + copy, page.Html);
+            form.Close();
+            Assert.False(File.Exists(copy));
+        }
+
+        [Fact]
+        public void CodebaseWithoutSlash_ShowsTheMessageInsteadOfThePage()
+        {
+            Helpers.Execute(tools, "update CONFIG_JVUE set VUESERVLET_DLL = 'VueServlet', JVUE_CODEBASE = 'jvue'");
+            string html = string.Empty;
+            var boxes = Helpers.MessageBoxes(() =>
+            {
+                form.PreviewViewDocuments(5, 1, 1, 1, Details(11), ref html, ref err);
+                form.CompareDocument(Details(11, 12), 1, Details(11, 12), ref err);
+            });
+            Assert.Equal(new[] { WMsg.MsgManager.GetMessage("M_2228"), WMsg.MsgManager.GetMessage("M_2215") }, boxes.ToArray());
+            Assert.Equal(string.Empty, html);
+            Assert.Null(page.Html);
+        }
+
+        [Fact]
+        public void PrintDocumentServer_SeveralRows_AskThePrinterSelector_ClosingItStopsThePrint()
+        {
+            var print = new DataTable();
+            foreach (string column in new[] { "IDOC_ID", "IS_PERMITTED", "SHEET_SIZE", "PRINTER_NAME" }) print.Columns.Add(column);
+            print.Rows.Add(5, null, 3, null);
+            print.Rows.Add(5, null, 3, null);
+            var rows = new DataSet();
+            rows.Tables.Add(print);
+            DataSet printed = null;
+            string config = Path.Combine(Application.StartupPath, "WrenchConfig.xml");
+            File.Copy(Path.Combine(Path.GetDirectoryName(typeof(frmJview).Assembly.Location), "WrenchConfig.xml"), config, true);
+            var timer = new Timer { Interval = 200 };
+            timer.Tick += (s, e) =>
+            {
+                foreach (Form open in Application.OpenForms)
+                    if (open is frmPrinterSelector && open.Visible) { open.Close(); return; }
+            };
+            timer.Start();
+            int result = 0;
+            try { Helpers.MessageBoxes(() => result = form.printDocumentServer(new ArrayList(), 1, rows, Details(12), ref printed, ref err), DialogResult.Yes); }
+            finally { timer.Stop(); timer.Dispose(); File.Delete(config); }
+            Assert.Equal(-1, result);
+            Assert.Equal(WMsg.MsgManager.GetMessage("M_6614"), err);
+            Assert.Null(printed);
+            Assert.Null(page.Html);
+        }
+
+        [Fact]
         public void MissingVaultFile_IsNotReplicated_AndTheViewFails()
         {
             File.Delete(Path.Combine(dir, "a.dwg"));
