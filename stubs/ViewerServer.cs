@@ -121,11 +121,7 @@ namespace Shared
             try
             {
                 foreach (int markupId in markupIds)
-                {
-                    object markup = Scalar("select FILE_PATH from MARKUPS where MARKUP_ID = @p0 and IDOC_ID = @p1 and INT_REV_NO = @p2", markupId, docId, revNo);
-                    if (markup == null) throw new Exception("Markup " + markupId + " does not belong to document " + docId + " revision " + revNo + ".");
-                    File.Copy(markup.ToString(), Path.Combine(Path.GetDirectoryName(rsCachePath), Path.GetFileName(markup.ToString())), true);
-                }
+                    CopyBeside(MarkupFile(markupId, docId, revNo), rsCachePath);
                 return 1;
             }
             catch (Exception e)
@@ -139,11 +135,32 @@ namespace Shared
         public int ViewMarkups(int docId, int revNo, int verNo, int markupId, string login, int serverId, ref string rsUserName, ref string rsCachePath,
             object url, ref DataSet rdsFolders, ref string rsServerName, ref string rsMessage)
         {
+            try
+            {
+                string markup = MarkupFile(markupId, docId, revNo);
+                if (ViewDocuments(docId, revNo, verNo, login, serverId, ref rsUserName, ref rsCachePath, url, ref rdsFolders, ref rsServerName, ref rsMessage) < 1) return -1;
+                CopyBeside(markup, rsCachePath);
+                return 1;
+            }
+            catch (Exception e)
+            {
+                rsMessage = e.Message;
+                return -1;
+            }
+        }
+
+        /// <summary>The stored file of a markup of the document revision; throws when the markup is not one of its.</summary>
+        private string MarkupFile(int markupId, int docId, int revNo)
+        {
             object markup = Scalar("select FILE_PATH from MARKUPS where MARKUP_ID = @p0 and IDOC_ID = @p1 and INT_REV_NO = @p2", markupId, docId, revNo);
-            if (markup == null) { rsMessage = "Markup " + markupId + " does not belong to document " + docId + " revision " + revNo + "."; return -1; }
-            if (ViewDocuments(docId, revNo, verNo, login, serverId, ref rsUserName, ref rsCachePath, url, ref rdsFolders, ref rsServerName, ref rsMessage) < 1) return -1;
-            File.Copy(markup.ToString(), Path.Combine(Path.GetDirectoryName(rsCachePath), Path.GetFileName(markup.ToString())), true);
-            return 1;
+            if (markup == null) throw new Exception("Markup " + markupId + " does not belong to document " + docId + " revision " + revNo + ".");
+            return markup.ToString();
+        }
+
+        /// <summary>Copies a file into the folder of the session copy it goes with.</summary>
+        private static void CopyBeside(string file, string sessionCopy)
+        {
+            File.Copy(file, Path.Combine(Path.GetDirectoryName(sessionCopy), Path.GetFileName(file)), true);
         }
 
         /// <summary>Opens the files named by the FILE_ID column of the first table in one session; the paths come back in row order.</summary>

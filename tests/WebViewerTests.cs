@@ -61,6 +61,26 @@ namespace AutoVue.Tests
             return Path.Combine(cache, tools.LoginName + "_" + session, name);
         }
 
+        /// <summary>Print rows for document 5 on sheet size 3, one per printer (null: none chosen).</summary>
+        static DataSet PrintRows(params string[] printers)
+        {
+            var print = new DataTable();
+            foreach (string column in new[] { "IDOC_ID", "IS_PERMITTED", "SHEET_SIZE", "PRINTER_NAME" }) print.Columns.Add(column);
+            foreach (string printer in printers) print.Rows.Add(5, null, 3, printer);
+            var rows = new DataSet();
+            rows.Tables.Add(print);
+            return rows;
+        }
+
+        /// <summary>Puts the shipped WrenchConfig.xml where the print window reads it, beside the program (here the
+        /// test runner); returns its path for the test to delete.</summary>
+        static string PrinterSettings()
+        {
+            string config = Path.Combine(Application.StartupPath, "WrenchConfig.xml");
+            File.Copy(Path.Combine(Path.GetDirectoryName(typeof(frmJview).Assembly.Location), "WrenchConfig.xml"), config, true);
+            return config;
+        }
+
         /// <summary>Runs a call that shows the form modally, closing the form once it is shown.</summary>
         void Modal(Action action, Action whileShown = null)
         {
@@ -166,11 +186,7 @@ namespace AutoVue.Tests
         [Fact]
         public void PrintDocumentServer_PrintsEachRowAndClosesOnTheMarker()
         {
-            var print = new DataTable();
-            foreach (string column in new[] { "IDOC_ID", "IS_PERMITTED", "SHEET_SIZE", "PRINTER_NAME" }) print.Columns.Add(column);
-            print.Rows.Add(5, null, 3, "PDF");
-            var rows = new DataSet();
-            rows.Tables.Add(print);
+            DataSet rows = PrintRows("PDF");
             DataSet printed = null;
             string html = null;
             var timer = new Timer { Interval = 100 };
@@ -184,9 +200,7 @@ namespace AutoVue.Tests
             };
             timer.Start();
             int result;
-            // The print window reads its printer settings beside the program, here the test runner.
-            string config = Path.Combine(Application.StartupPath, "WrenchConfig.xml");
-            File.Copy(Path.Combine(Path.GetDirectoryName(typeof(frmJview).Assembly.Location), "WrenchConfig.xml"), config, true);
+            string config = PrinterSettings();
             try { result = form.printDocumentServer(new ArrayList(), 1, rows, Details(12), ref printed, ref err); }
             finally { timer.Stop(); timer.Dispose(); File.Delete(config); }
             Assert.True(result == 1, err);
@@ -227,15 +241,9 @@ namespace AutoVue.Tests
         [Fact]
         public void PrintDocumentServer_SeveralRows_AskThePrinterSelector_ClosingItStopsThePrint()
         {
-            var print = new DataTable();
-            foreach (string column in new[] { "IDOC_ID", "IS_PERMITTED", "SHEET_SIZE", "PRINTER_NAME" }) print.Columns.Add(column);
-            print.Rows.Add(5, null, 3, null);
-            print.Rows.Add(5, null, 3, null);
-            var rows = new DataSet();
-            rows.Tables.Add(print);
+            DataSet rows = PrintRows(null, null);
             DataSet printed = null;
-            string config = Path.Combine(Application.StartupPath, "WrenchConfig.xml");
-            File.Copy(Path.Combine(Path.GetDirectoryName(typeof(frmJview).Assembly.Location), "WrenchConfig.xml"), config, true);
+            string config = PrinterSettings();
             var timer = new Timer { Interval = 200 };
             timer.Tick += (s, e) =>
             {
