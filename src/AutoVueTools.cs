@@ -905,9 +905,9 @@ namespace AutoVue
                                 sSection = "PrintWaterMark";
                                 sKey = "Facename";
                                 // The font name here comes from the watermark row rather than
-                                // SYS_CONFIG. Without such a row, Facename is not written and
-                                // keeps its earlier value in the file.
-                                if (oDsWatermark != null && oDsWatermark.Tables.Count > 1 && oDsWatermark.Tables[1].Rows.Count > 0)
+                                // SYS_CONFIG. Without such a row or its FONT_NAME column,
+                                // Facename is not written and keeps its earlier value in the file.
+                                if (oDsWatermark != null && oDsWatermark.Tables.Count > 1 && oDsWatermark.Tables[1].Rows.Count > 0 && oDsWatermark.Tables[1].Columns.Contains("FONT_NAME"))
                                 {
                                     sFontCleaned = oDsWatermark.Tables[1].Rows[0]["FONT_NAME"].ToString().Trim();
                                     iret = oOperation.WritePrivateProfileString(sPath, sSection, sKey, sFontCleaned, ref rsErr);
@@ -935,7 +935,7 @@ namespace AutoVue
                                 iret = oOperation.WritePrivateProfileString(sPath, sSection, sKey, sSystemFonts, ref rsErr);
                                 
                                 sSection = "AvPrintWaterMark";
-                                if (oDsWatermark != null && oDsWatermark.Tables.Count > 1 && oDsWatermark.Tables[1].Rows.Count > 0)
+                                if (oDsWatermark != null && oDsWatermark.Tables.Count > 1 && oDsWatermark.Tables[1].Rows.Count > 0 && oDsWatermark.Tables[1].Columns.Contains("FONT_NAME"))
                                 {
                                     sKey = "Facename";
                                     sFontCleaned = oDsWatermark.Tables[1].Rows[0]["FONT_NAME"].ToString().Trim();
@@ -964,9 +964,10 @@ namespace AutoVue
                                 iret = oOperation.WritePrivateProfileString(sPath, sSection, sKey, "0", ref rsErr);
 
                                 // Style, size and colour also come from the watermark row. When
-                                // that row is missing, the LogFont and TextColor keys keep
-                                // whatever the file already held.
-                                if (oDsWatermark != null && oDsWatermark.Tables.Count > 1 && oDsWatermark.Tables[1].Rows.Count > 0)
+                                // that row or those columns are missing, the LogFont and
+                                // TextColor keys keep whatever the file already held.
+                                if (oDsWatermark != null && oDsWatermark.Tables.Count > 1 && oDsWatermark.Tables[1].Rows.Count > 0
+                                    && oDsWatermark.Tables[1].Columns.Contains("FONT_STYLE") && oDsWatermark.Tables[1].Columns.Contains("FONT_SIZE"))
                                 {
                                     sFontStyle = oDsWatermark.Tables[1].Rows[0]["FONT_STYLE"].ToString().Trim();
                                     // Exact, case-sensitive matches only, as in the other
@@ -1010,7 +1011,7 @@ namespace AutoVue
                                     // FONT_COLOR must be an integer OLE colour. For example, 128
                                     // gives "128,0,0". Non-numeric text throws, and the general
                                     // catch returns -1.
-                                    if (!oDsWatermark.Tables[1].Rows[0]["FONT_COLOR"].ToString().Equals(""))
+                                    if (oDsWatermark.Tables[1].Columns.Contains("FONT_COLOR") && !oDsWatermark.Tables[1].Rows[0]["FONT_COLOR"].ToString().Equals(""))
                                     {
                                         sSection = "PrintWaterMark";
                                         sKey = "TextColor";

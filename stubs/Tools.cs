@@ -64,7 +64,8 @@ namespace Shared
         }
 
         /// <summary>Fills one table per query. A query starts with the name of its table and a comma;
-        /// "*" leaves the data set's own default name (Table, Table1, ...). Returns 1, else -1 with the error.</summary>
+        /// "*" leaves the data set's own default name (Table, Table1, ...). Empty slots of the array are skipped, as the
+        /// host does. Returns 1, else -1 with the error.</summary>
         public int GetData(object native, string[] sql, ref DataSet rdsData, ref string rsMessage)
         {
             var db = (SqliteConnection)native;
@@ -73,6 +74,7 @@ namespace Shared
                 if (rdsData == null) rdsData = new DataSet();
                 foreach (string statement in sql)
                 {
+                    if (string.IsNullOrEmpty(statement)) continue;
                     int comma = statement.IndexOf(',');
                     string name = statement.Substring(0, comma).Trim();
                     var table = new DataTable(name == "*" ? (rdsData.Tables.Count == 0 ? "Table" : "Table" + rdsData.Tables.Count) : name);
