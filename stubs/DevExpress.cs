@@ -1,7 +1,7 @@
 // Stand-in for the DevExpress grid and editor parts that the printer selector uses (no registry
 // serves DevExpress). GridControl is a WinForms DataGridView that shows the columns of its main
-// GridView; a column whose ColumnEdit is a button editor shows a button that raises the editor's
-// ButtonClick, and PostEditor writes the editor's text into the bound row. An image combo column
+// GridView; an editable column whose ColumnEdit is a button editor shows a button that raises the
+// editor's ButtonClick (a column with AllowEdit false opens no editor), and PostEditor writes the editor's text into the bound row. An image combo column
 // shows the description of the item whose value the cell holds.
 using System;
 using System.Collections.Generic;
@@ -27,7 +27,7 @@ namespace DevExpress.Data
 
 namespace DevExpress.XtraWaitForm
 {
-    /// <summary>A plain form that shows a caption and a description while work runs.</summary>
+    /// <summary>Only here so that the printer selector's using of this namespace compiles; nothing uses it.</summary>
     public class WaitForm : Form { }
 }
 
@@ -37,33 +37,25 @@ namespace DevExpress.XtraEditors.Controls
 
     public class EditorButton
     {
-        public EditorButton() : this(ButtonPredefines.Ellipsis) { }
-        public EditorButton(ButtonPredefines kind) { Kind = kind; }
-        public ButtonPredefines Kind { get; set; }
+        public EditorButton() { }
+        public EditorButton(ButtonPredefines kind) { }
     }
 
     public class EditorButtonCollection : List<EditorButton> { }
 
-    public class ButtonPressedEventArgs : EventArgs
-    {
-        public ButtonPressedEventArgs(EditorButton button) { Button = button; }
-        public EditorButton Button { get; private set; }
-    }
+    public class ButtonPressedEventArgs : EventArgs { }
 
     public delegate void ButtonPressedEventHandler(object sender, ButtonPressedEventArgs e);
 
     public class ImageComboBoxItem
     {
-        public ImageComboBoxItem(string description, object value) : this(description, value, -1) { }
-        public ImageComboBoxItem(string description, object value, int imageIndex)
+        public ImageComboBoxItem(string description, object value)
         {
             Description = description;
             Value = value;
-            ImageIndex = imageIndex;
         }
         public string Description { get; set; }
         public object Value { get; set; }
-        public int ImageIndex { get; set; }
     }
 }
 
@@ -91,7 +83,7 @@ namespace DevExpress.XtraEditors.Repository
         internal void RaiseButtonClick(ButtonEdit editor)
         {
             if (ButtonClick != null)
-                ButtonClick(editor, new ButtonPressedEventArgs(buttons.Count > 0 ? buttons[0] : null));
+                ButtonClick(editor, new ButtonPressedEventArgs());
         }
     }
 
@@ -166,9 +158,7 @@ namespace DevExpress.XtraGrid.Columns
 
     public class GridColumnSortInfo
     {
-        public GridColumnSortInfo(GridColumn column, Data.ColumnSortOrder sortOrder) { Column = column; SortOrder = sortOrder; }
-        public GridColumn Column { get; private set; }
-        public Data.ColumnSortOrder SortOrder { get; private set; }
+        public GridColumnSortInfo(GridColumn column, Data.ColumnSortOrder sortOrder) { }
     }
 }
 
@@ -288,6 +278,7 @@ namespace DevExpress.XtraGrid
             foreach (GridColumn column in shown)
             {
                 DataGridViewColumn gridColumn = column.ColumnEdit is RepositoryItemButtonEdit && !(column.ColumnEdit is RepositoryItemImageComboBox)
+                    && column.OptionsColumn.AllowEdit
                     ? (DataGridViewColumn)new DataGridViewButtonColumn() : new DataGridViewTextBoxColumn();
                 gridColumn.Name = column.Name;
                 gridColumn.HeaderText = column.Caption ?? column.FieldName;
@@ -299,13 +290,13 @@ namespace DevExpress.XtraGrid
             }
         }
 
-        /// <summary>Opens the column's button editor on the clicked cell and raises its ButtonClick.</summary>
+        /// <summary>Opens the editable column's button editor on the clicked cell and raises its ButtonClick.</summary>
         private void OnCellContentClick(object sender, DataGridViewCellEventArgs e)
         {
             if (e.RowIndex < 0) return;
             var column = Columns[e.ColumnIndex].Tag as GridColumn;
             var item = column == null ? null : column.ColumnEdit as RepositoryItemButtonEdit;
-            if (item == null) return;
+            if (item == null || !column.OptionsColumn.AllowEdit) return;
             editorCell = this[e.ColumnIndex, e.RowIndex];
             editor = new ButtonEdit { Text = Convert.ToString(editorCell.Value) };
             item.RaiseButtonClick(editor);
