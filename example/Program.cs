@@ -31,6 +31,8 @@ namespace ExampleHost
                     view.LatestDoc = bool.Parse(Arg(args, 5, "true"));
                     view.MarkupEditMode = int.Parse(Arg(args, 6, "0"));
                     Application.Run(view);
+                    foreach (string request in tools.oIShowObj.Requests)
+                        Console.WriteLine("request: " + request);
                     return 0;
                 case "compare":
                     AutoVue.frmAutoViewCompare compare = new AutoVue.frmAutoViewCompare(ref tools);
