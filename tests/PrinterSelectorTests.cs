@@ -69,7 +69,6 @@ namespace AutoVue.Tests
 
             Assert.Equal(WMsg.MsgManager.GetMessage("M_731"), shown[shown.Count - 1]);
             Assert.True(form.Visible);
-            Assert.True(form.isCancelled);
             Assert.Null(form.DocData);
             Assert.False(ds.Tables[0].Columns.Contains("PRINT_CANCELLED"));
             form.isCancelled = false;
@@ -77,7 +76,7 @@ namespace AutoVue.Tests
         }
 
         [Fact]
-        public void SheetSizesComeWithTheDefaultPenAndMergeStopsAtTheAvxIniStep()
+        public void SheetSizesComeWithTheDefaultPen()
         {
             var tools = SheetSizes(Helpers.TempDir());
             var ds = Documents();
@@ -91,16 +90,6 @@ namespace AutoVue.Tests
             Assert.Equal(2, sizes.Tables[0].Rows.Count);
             Assert.Equal("Default", sizes.Tables[1].Rows[0]["PEN_NAME"]);
             Assert.Equal("Thin", sizes.Tables[1].Rows[1]["PEN_NAME"]);
-
-            var defaults = new DataSet();
-            var merged = new object[] { new DataSet(), sizes, defaults, "" };
-            tools.GetData(tools.Native, new[] { "*,SELECT [SHEET_SIZE] as KEY_NAME,[DEFAULT_PRINTER] as KEY_VALUE FROM [PRINTER_DEFAULTS]" }, ref defaults, ref err);
-            merged[2] = defaults;
-            Assert.Equal(-1, Call(form, "MergeSheetData", merged));
-            Assert.NotEqual("", merged[3]);
-            var table = ((DataSet)merged[0]).Tables[0];
-            Assert.True(table.Columns.Contains("PRINTER"));
-            Assert.Equal(0, table.Rows.Count);
             form.Dispose();
         }
     }

@@ -9,11 +9,8 @@ namespace AutoVue.Tests
         static Shared.Tools ToolsWithDocument(int docId, int checkedOut)
         {
             var tools = Helpers.NewTools(Helpers.TempDir());
-            string[] result = new string[1];
-            string message = "";
-            Assert.Equal(1, tools.ExecuteSQL(tools.Native, new[] {
-                "insert into DOC_INFO (IDOC_ID, DOC_NO, CHECKED_OUT) values (" + docId + ", 'D-" + docId + "', " + checkedOut + ")",
-                "insert into SYS_CONFIG (PREVIEW_ORIENTATION) values ('X')" }, ref result, ref message));
+            Helpers.Execute(tools, "insert into DOC_INFO (IDOC_ID, DOC_NO, CHECKED_OUT) values (@p0, @p1, @p2)", docId, "D-" + docId, checkedOut);
+            Helpers.Execute(tools, "insert into SYS_CONFIG (PREVIEW_ORIENTATION) values (@p0)", "X");
             return tools;
         }
 

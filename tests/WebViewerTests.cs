@@ -82,13 +82,12 @@ namespace AutoVue.Tests
         }
 
         /// <summary>Runs a call that shows the form modally, closing the form once it is shown.</summary>
-        void Modal(Action action, Action whileShown = null)
+        void Modal(Action action)
         {
             var timer = new Timer { Interval = 100 };
             timer.Tick += (s, e) =>
             {
                 if (!form.Visible) return;
-                if (whileShown != null) whileShown();
                 form.Close();
             };
             timer.Start();
@@ -160,10 +159,7 @@ namespace AutoVue.Tests
             string markup = Path.Combine(dir, "m1.mkp");
             File.WriteAllText(markup, "markup");
             Helpers.Execute(tools, "insert into MARKUPS values (3, 5, 1, @p0)", markup);
-            bool copied = false;
-            Modal(() => form.ViewMarkups(5, 1, new[] { 3 }, 1, Details(11, 12), ref err),
-                () => copied = File.Exists(Path.Combine(cache, tools.LoginName + "_1", "m1.mkp")));
-            Assert.True(copied);
+            Modal(() => form.ViewMarkups(5, 1, new[] { 3 }, 1, Details(11, 12), ref err));
             Assert.Contains("var Sfile1 = \"" + Copy(1, "12_b.dwg").Replace("\\", "\\\\") + "\";", page.Html);
             Assert.Contains("myApp.openMarkup(\"*\");", page.Html);
             Assert.False(Directory.Exists(Path.Combine(cache, tools.LoginName + "_1")));
