@@ -1,8 +1,9 @@
 // Stand-in for the DevExpress grid and editor parts that the printer selector uses (no registry
 // serves DevExpress). GridControl is a WinForms DataGridView that shows the columns of its main
 // GridView; an editable column whose ColumnEdit is a button editor shows a button that raises the
-// editor's ButtonClick (a column with AllowEdit false opens no editor), and PostEditor writes the editor's text into the bound row. An image combo column
-// shows the description of the item whose value the cell holds.
+// editor's ButtonClick (a column with AllowEdit false opens no editor), and PostEditor writes the
+// editor's text into the bound row. An image combo column shows the description of the item whose
+// value the cell holds.
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
