@@ -221,6 +221,14 @@ namespace AutoVue
 
             try
             {
+                // Without print permission the viewer's print option is switched off in avx.ini
+                // beside the Windows folder (found as in FormClosed) before the document is loaded.
+                if (bPrintPermission == false)
+                {
+                    int iLen = "\\system32".Length;
+                    String sPath = Environment.GetFolderPath(Environment.SpecialFolder.System);
+                    WritePrivateProfileString("Disable", "Print", "1", sPath.Substring(0, sPath.Length - iLen) + "\\avx.ini");
+                }
                 // If the path is empty or the file is missing, SRC is left unset and sExtension
                 // stays empty, so the zoom step below falls to ZoomFit.
                 if (sSourceFilePath.Equals("") == false && File.Exists(sSourceFilePath))
@@ -257,13 +265,15 @@ namespace AutoVue
                     avWrench.ZoomFit();
                 }
             }
-            catch
+            catch (Exception oExp)
             {
+                try { MessageBox.Show(oExp.Message, oTools.ApplicationName, MessageBoxButtons.OK, MessageBoxIcon.Warning); }
+                catch { }
             }
 
 
-            // This runs after the swallowed catch, so the status message and cursor are restored
-            // even when loading fails.
+            // This runs after the catch, so the status message and cursor are restored even when
+            // loading fails.
             oTools.Msg();
             Cursor.Current = Cursors.Default;
         }
@@ -422,6 +432,13 @@ namespace AutoVue
         /// <param name="e"></param>
         private void frmAutoView_FormClosed(object sender, System.Windows.Forms.FormClosedEventArgs e)
         {
+            // A viewer without print permission switched printing off in avx.ini; closing it puts
+            // back the flag that EnableDisablePrint sets for every viewer.
+            if (bPrintPermission == false)
+            {
+                string sPrintErr = string.Empty;
+                new AutoVueTools(ref oTools).EnableDisablePrint(ref sPrintErr);
+            }
             try
             {
                 // The Windows folder is derived by cutting the length of "\system32" (9
@@ -592,13 +609,14 @@ namespace AutoVue
             try
             {
                 // The files are handed to the control only in Load, so File1 and File2 must be set
-                // before the form is shown. Errors, such as a missing file, are swallowed
-                // silently.
+                // before the form is shown. Errors, such as a missing file, are shown as a warning.
                 avcWrench.File1 = sFile1;
                 avcWrench.File2 = sFile2;
             }
-            catch
+            catch (Exception oExp)
             {
+                try { MessageBox.Show(oExp.Message, this.Text, MessageBoxButtons.OK, MessageBoxIcon.Warning); }
+                catch { }
             }
         }
         protected override void Dispose (bool disposing)

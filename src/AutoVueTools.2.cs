@@ -96,15 +96,15 @@ namespace AutoVue
             int iRetVal = -1;
             try
             {
-                Process oViewer = Process.Start("avwin.exe", vsSourceFilePath);
+                // Quoted, so a path containing spaces reaches the viewer as one argument.
+                Process oViewer = Process.Start("avwin.exe", "\"" + vsSourceFilePath + "\"");
+                iRetVal = 1;
             }
             catch (Exception oEx)
             {
+                // A launch failure returns -1 with its message in rsErr.
                 rsErr = oEx.Message;
             }
-            // Reached whether or not Process.Start threw, so the method returns 1 in both cases. A
-            // launch failure shows only as a non-empty rsErr.
-            iRetVal = 1;
             return iRetVal;
         }
 
@@ -138,14 +138,17 @@ namespace AutoVue
                 catch (COMException oCOMEr)
                 {
                     // -2147221164 is 0x80040154 (class not registered), which happens when the
-                    // viewer's ActiveX control is not installed. Any other COMException falls
-                    // through to the success value 1.
+                    // viewer's ActiveX control is not installed. Any other COMException returns
+                    // its plain message with -1.
                     if (oCOMEr.ErrorCode == -2147221164)
                     {
                         rsErr = MsgManager.GetMessage("M_5407") + oCOMEr.Message;
                         iRetVal = -1;
                         goto OVER;
                     }
+                    rsErr = oCOMEr.Message;
+                    iRetVal = -1;
+                    goto OVER;
                 }
                 catch (Exception oEx)
                 {
@@ -240,6 +243,7 @@ namespace AutoVue
             catch
             {
             }
+            oPrintDlg.Dispose();
         }
         /// <summary>
         /// This method implemented to set print option for printing in Autoview wrench 
@@ -260,7 +264,7 @@ namespace AutoVue
             // The time is formatted with en-US culture, so the stamp has the same layout on every
             // machine regardless of the user's regional settings.
             sStrtime = System.DateTime.Now.ToString(CultureInfo.CreateSpecificCulture("en-US"));
-            sAuthorName = oTools.CompileSQL(oTools.LoginName.ToString());
+            sAuthorName = oTools.LoginName.ToString();
             string[] asLatterSQL = new string[1];
             string sStoredHeaderFooter = string.Empty;
             try
@@ -279,10 +283,11 @@ namespace AutoVue
                 }
                 Shared.iniOperations oIniOperations = new Shared.iniOperations();
                 section = "AvPrintHeadersFooters";
+                key = "LeftHeader";
+                iRet = oIniOperations.WritePrivateProfileString(filePath, section, key, string.Empty, ref rsErr);
                 key = "CenterHeader";
-                // CenterHeader is cleared and RightHeader is cleared, then RightHeader is written
-                // again below. Left is never touched, so any text left there by an earlier run
-                // stays.
+                // LeftHeader, CenterHeader and RightHeader are cleared, then RightHeader is written
+                // again below, so no text left there by an earlier run stays.
                 iRet = oIniOperations.WritePrivateProfileString(filePath, section, key, string.Empty, ref rsErr);
 
                 section = "AvPrintHeadersFooters";
@@ -327,6 +332,8 @@ namespace AutoVue
                 // must match the field names read below.
                 asLatterSQL[0] = "*, Select DEFAULT_VIEWER_BACKCOLOUR, WM_FONT_SIZE, WM_FONT_NAME, WM_FONT_STYLE, WM_FONT_COLOUR,PEN_SET From SYS_CONFIG";
                 iRet = oTools.GetData(oTools.Native, asLatterSQL, ref dsUIColor, ref rsErr);
+                if (iRet != 1)
+                    goto OVER;
                 // All formatting from SYS_CONFIG is applied only when the query returned at least
                 // one row. Otherwise the earlier watermark text is kept and the viewer's existing
                 // font and colours are left alone.
@@ -546,10 +553,10 @@ namespace AutoVue
             string sFooter = string.Empty;
             bool bEOL = false;
             sStrtime = System.DateTime.Now.ToString(CultureInfo.CreateSpecificCulture("en-US"));
-            sAuthorName = oTools.CompileSQL(oTools.LoginName.ToString());
-            // This read happens before the try block, so a table 0 with no rows throws to the
-            // caller instead of returning -1.
-            sRevNo = oDsWatermark.Tables[0].Rows[0]["INT_REV_NO"].ToString();
+            sAuthorName = oTools.LoginName.ToString();
+            // This read happens before the try block; a table 0 with no rows leaves the revision
+            // empty, and the row check below handles it.
+            sRevNo = oDsWatermark.Tables[0].Rows.Count > 0 ? oDsWatermark.Tables[0].Rows[0]["INT_REV_NO"].ToString() : string.Empty;
             string[] asLatterSQL = new string[1];
             DataSet dsUIColor = null;
             iniOperations oIniOperations = new iniOperations();
@@ -661,6 +668,8 @@ namespace AutoVue
                 // columns used below.
                 asLatterSQL[0] = "*, Select DEFAULT_VIEWER_BACKCOLOUR, WM_FONT_SIZE, WM_FONT_NAME, WM_FONT_STYLE, WM_FONT_COLOUR,PEN_SET,PRINT_PREVIEW_HEADER_ALIGNMENT,PRINT_PREVIEW_FOOTER_ALIGNMENT,PREVIEW_HEADER_FORMAT, PREVIEW_FOOTER_FORMAT, PREVIEW_ORIENTATION FROM SYS_CONFIG";
                 iRet = oTools.GetData(oTools.Native, asLatterSQL, ref dsUIColor, ref rsErr);
+                if (iRet != 1)
+                    goto OVER;
                 if (iRet == 1 && dsUIColor != null && dsUIColor.Tables.Count > 0 && dsUIColor.Tables[0].Rows.Count > 0)
                 {
                     section = "PrintWaterMark";
@@ -807,6 +816,7 @@ namespace AutoVue
                                             frmPart.ShowDialog();
                                             s_SelPartNo = frmPart.SelectedPartNo;
                                             s_SelPartRevNo = frmPart.SelectedPartRevisionNo;
+                                            frmPart.Dispose();
                                         }
 
                                     }
@@ -830,6 +840,7 @@ namespace AutoVue
                                             frmPart.ShowDialog();
                                             s_SelPartNo = frmPart.SelectedPartNo;
                                             s_SelPartRevNo = frmPart.SelectedPartRevisionNo;
+                                            frmPart.Dispose();
                                         }
                                     }
                                     sHeaderFooter = sHeaderFooter.Replace("<Part Revision Number>", "PART REV NO.: " + s_SelPartRevNo);
@@ -926,9 +937,13 @@ namespace AutoVue
                                 if (sFooter.Contains("<Part Number>"))
                                 {
 
-                                    // Unlike the header, the footer does not consult PartNo and
-                                    // PartRevNo. It reuses the header's selection or opens the
-                                    // dialog itself.
+                                    // Like the header, the footer reuses the header's selection,
+                                    // then PartNo and PartRevNo, or opens the dialog itself.
+                                    if (s_SelPartNo == string.Empty && s_SelPartRevNo == string.Empty && (PartNo != "" || PartRevNo != ""))
+                                    {
+                                        s_SelPartNo = PartNo;
+                                        s_SelPartRevNo = PartRevNo;
+                                    }
                                     if (s_SelPartNo == string.Empty && s_SelPartRevNo == string.Empty)
                                     {
                                         frmSelectHeaderPart frmPart = new frmSelectHeaderPart();
@@ -936,6 +951,7 @@ namespace AutoVue
                                         frmPart.ShowDialog();
                                         s_SelPartNo = frmPart.SelectedPartNo;
                                         s_SelPartRevNo = frmPart.SelectedPartRevisionNo;
+                                        frmPart.Dispose();
                                     }
                                     sFooter = sFooter.Replace("<Part Number>", "PART NO.: " + s_SelPartNo);
                                 }
@@ -943,6 +959,11 @@ namespace AutoVue
                                 #region <Part Revision Number>
                                 if (sFooter.Contains("<Part Revision Number>"))
                                 {
+                                    if (s_SelPartNo == string.Empty && s_SelPartRevNo == string.Empty && (PartNo != "" || PartRevNo != ""))
+                                    {
+                                        s_SelPartNo = PartNo;
+                                        s_SelPartRevNo = PartRevNo;
+                                    }
                                     if (s_SelPartNo == string.Empty && s_SelPartRevNo == string.Empty)
                                     {
                                         frmSelectHeaderPart frmPart = new frmSelectHeaderPart();
@@ -950,6 +971,7 @@ namespace AutoVue
                                         frmPart.ShowDialog();
                                         s_SelPartNo = frmPart.SelectedPartNo;
                                         s_SelPartRevNo = frmPart.SelectedPartRevisionNo;
+                                        frmPart.Dispose();
                                     }
                                     sFooter = sFooter.Replace("<Part Revision Number>", "PART REV NO.: " + s_SelPartRevNo);
                                 }
@@ -1124,9 +1146,9 @@ namespace AutoVue
                     }
                     #endregion
                     #region Orientation
-                    // "P" writes Orientation 1. Any other non-null value, including blank or
-                    // DBNull, writes 2.
-                    if (dsUIColor.Tables[0].Rows[0]["PREVIEW_ORIENTATION"] != null && dsUIColor.Tables[0].Rows[0]["PREVIEW_ORIENTATION"] != (object)string.Empty)
+                    // "P" writes Orientation 1. Any other non-blank value writes 2; blank or DBNull
+                    // leaves the setting alone.
+                    if (dsUIColor.Tables[0].Rows[0]["PREVIEW_ORIENTATION"] != null && dsUIColor.Tables[0].Rows[0]["PREVIEW_ORIENTATION"].ToString() != string.Empty)
                     {
                         if (dsUIColor.Tables[0].Rows[0]["PREVIEW_ORIENTATION"].ToString() == "P")
                         {
@@ -1150,8 +1172,8 @@ namespace AutoVue
                     }
                     #endregion
                 }
-                // This runs outside the row check, so a failed or empty configuration query throws
-                // here and returns -1 after the watermark text has already been written.
+                // This runs outside the row check, so an empty configuration query throws here and
+                // returns -1 after the watermark text has already been written.
                 if (dsUIColor.Tables[0].Rows[0]["PEN_SET"].ToString().Equals("1"))
                 {
                     section = "Disable";

@@ -89,20 +89,18 @@ namespace AutoVue
 
             // With .NET Framework's default shell execution, a bare file name lets Windows locate
             // avwin.exe through its search rules and registered application paths. The document
-            // path is passed as one raw argument string, so a path containing spaces reaches the
-            // viewer exactly as given, without added quotes.
+            // path is quoted, so a path containing spaces reaches the viewer as one argument.
             try
             {
-                System.Diagnostics.Process.Start("avwin.exe", vsSourceFilePath);
+                System.Diagnostics.Process.Start("avwin.exe", "\"" + vsSourceFilePath + "\"");
+                iRetVal_ = 1;
             }
             catch (System.Exception oException_)
             {
-                // Only the exception text is kept. When the launch succeeds, rsErr keeps whatever
-                // value the caller passed in.
+                // Only the exception text is kept, with -1. When the launch succeeds, rsErr keeps
+                // whatever value the caller passed in.
                 rsErr = oException_.Message;
             }
-
-            iRetVal_ = 1;
 
             return (iRetVal_);
         }
@@ -157,6 +155,10 @@ namespace AutoVue
                         iRetVal = -1;
                         goto Cleanup;
                     }     
+                    // Any other COM error is passed back as its message, with -1.
+                    rsErr = oCom.Message;
+                    iRetVal = -1;
+                    goto Cleanup;
                 }
                 catch(System.Exception oEx)
                 {
@@ -291,6 +293,7 @@ namespace AutoVue
             catch
             {
             }
+            oFrmPrintDialog.Dispose();
         }
 
         /// <summary>
@@ -333,7 +336,7 @@ namespace AutoVue
             string sWMValueColor = "128,128,128";
 
             string sDateTime = DateTime.Now.ToString(CultureInfo.CreateSpecificCulture("en-US"));
-            string sSQLDate = oTools.CompileSQL(oTools.LoginName.ToString()) ;
+            string sSQLDate = oTools.LoginName.ToString();
 
             string[] asSQLStatements = new string[1];
             DataSet oDsConfig = new DataSet();
@@ -366,9 +369,11 @@ namespace AutoVue
 
                 //Added to set for empty header and footer
                 sSection = "AvPrintHeadersFooters";
-                // CenterHeader and RightHeader are blanked before anything else. If GetDate fails
-                // below, they stay empty instead of keeping text from a previous document. This
-                // overload never touches LeftHeader or any footer key.
+                // LeftHeader, CenterHeader and RightHeader are blanked before anything else. If
+                // GetDate fails below, they stay empty instead of keeping text from a previous
+                // document. This overload never touches any footer key.
+                sKey = "LeftHeader";
+                iret = oOperation.WritePrivateProfileString(sPath, sSection, sKey, string.Empty, ref rsErr);
                 sKey = "CenterHeader";
                 iret = oOperation.WritePrivateProfileString(sPath, sSection, sKey, string.Empty, ref rsErr);
                 sSection = "AvPrintHeadersFooters";
@@ -439,6 +444,7 @@ namespace AutoVue
                     // the font, background, area and colour writes; only the first row of the
                     // first table is ever read.
                     iret = oTools.GetData(oTools.Native, asSQLStatements, ref oDsConfig, ref rsErr);
+                    if (iret != 1) goto Cleanup;
 
                     if (iret == 1)
                     {
@@ -740,12 +746,12 @@ namespace AutoVue
             // The en-US culture fixes the month-first order and the AM/PM marker used for
             // <<Current date>> and <Time>, whatever the machine's culture is.
             string sDateTime = DateTime.Now.ToString(CultureInfo.CreateSpecificCulture("en-US"));
-            // This CompileSQL result on the login name is what replaces both <<Logged in user>>
+            // The login name, as it is, is what replaces both <<Logged in user>>
             // and <Login Name> in the texts below.
-            string sSQLDate = oTools.CompileSQL(oTools.LoginName.ToString());
-            // This is read before the try block, so a null data set or an empty first table throws
-            // straight to the caller instead of being reported through rsErr.
-            string sRevNo = oDsWatermark.Tables[0].Rows[0]["INT_REV_NO"].ToString();
+            string sSQLDate = oTools.LoginName.ToString();
+            // This is read before the try block, so a null data set throws straight to the caller.
+            // An empty first table leaves the revision empty; the row-count check below handles it.
+            string sRevNo = oDsWatermark.Tables[0].Rows.Count > 0 ? oDsWatermark.Tables[0].Rows[0]["INT_REV_NO"].ToString() : string.Empty;
             string sHeaderFileName = "";
             string sFooterFileName = "";
             string sStatusText = "";
@@ -893,6 +899,7 @@ namespace AutoVue
                 // Compared with the other overload, this query also reads the header and footer
                 // alignment, the formats and the orientation.
                 iret = oTools.GetData(oTools.Native, asSQLStatements, ref oDsConfig, ref rsErr);
+                if (iret != 1) goto Cleanup;
 
                 if (iret == 1)
                 {
@@ -1080,6 +1087,7 @@ namespace AutoVue
                                                         fSelectPart.ShowDialog();
                                                         sPartNo = fSelectPart.SelectedPartNo;
                                                         sPartRevNo = fSelectPart.SelectedPartRevisionNo;
+                                                        fSelectPart.Dispose();
                                                     }
                                                 }
                                                 // Both locals are filled together, so the revision
@@ -1104,6 +1112,7 @@ namespace AutoVue
                                                         fSelectPart.ShowDialog();
                                                         sPartNo = fSelectPart.SelectedPartNo;
                                                         sPartRevNo = fSelectPart.SelectedPartRevisionNo;
+                                                        fSelectPart.Dispose();
                                                     }
                                                 }
                                                 sHeaderFileName = sHeaderFileName.Replace("<Part Revision Number>", "PART REV NO.: " + sPartRevNo);
@@ -1179,6 +1188,7 @@ namespace AutoVue
                                                         fSelectPart.ShowDialog();
                                                         sPartNo = fSelectPart.SelectedPartNo;
                                                         sPartRevNo = fSelectPart.SelectedPartRevisionNo;
+                                                        fSelectPart.Dispose();
                                                     }
                                                 }
                                                 sFooterFileName = sFooterFileName.Replace("<Part Number>", "PART NO.: " + sPartNo);
@@ -1200,6 +1210,7 @@ namespace AutoVue
                                                         fSelectPart.ShowDialog();
                                                         sPartNo = fSelectPart.SelectedPartNo;
                                                         sPartRevNo = fSelectPart.SelectedPartRevisionNo;
+                                                        fSelectPart.Dispose();
                                                     }
                                                 }
                                                 sFooterFileName = sFooterFileName.Replace("<Part Revision Number>", "PART REV NO.: " + sPartRevNo);
@@ -1332,7 +1343,7 @@ namespace AutoVue
                                         }
                                     }
                                 }
-                                if (oDsConfig.Tables[0].Rows[0]["PREVIEW_ORIENTATION"] != null && oDsConfig.Tables[0].Rows[0]["PREVIEW_ORIENTATION"] != (object)string.Empty)
+                                if (oDsConfig.Tables[0].Rows[0]["PREVIEW_ORIENTATION"] != null && oDsConfig.Tables[0].Rows[0]["PREVIEW_ORIENTATION"].ToString() != string.Empty)
                                 {
                                     // An exact "P" writes Orientation "1" in both option sections.
                                     // Any other non-empty value writes "2".
@@ -1361,8 +1372,8 @@ namespace AutoVue
                         }
                     }
                 }
-                // This access lies outside the guards. Because oDsConfig starts as null, a GetData
-                // call that leaves it null or empty throws here, and the general catch returns -1.
+                // This access lies outside the guards. A failed GetData has already returned -1 with
+                // its error; a query without rows throws here, and the general catch returns -1.
                 // A PEN_SET of "1" writes PrintSettings "0"; anything else writes "1".
                 if (oDsConfig.Tables[0].Rows[0]["PEN_SET"].ToString().Equals("1"))
                 {

@@ -209,8 +209,11 @@ namespace AutoVue
                                 avWrench.ZoomFit();
 							
 					} 
-					catch
-					{}
+					catch (Exception oExp)
+					{
+						try { MessageBox.Show(oExp.Message, oTools.ApplicationName, MessageBoxButtons.OK, MessageBoxIcon.Warning); }
+						catch { }
+					}
 
 					// This runs after the catch, so the status message and wait cursor are reset
 					// even if loading threw.

@@ -1,6 +1,6 @@
 /*
  * Shows two files in an AvCompareX control. Callers set File1 and File2 before showing the form,
- * and the Load handler passes both paths to the control, ignoring any error it raises.
+ * and the Load handler passes both paths to the control, showing any error it raises as a warning.
  */
 using System;
 using DevExpress.XtraEditors;
@@ -46,7 +46,11 @@ namespace AutoVue
 				avcWrench.File1 = sFile1;
 				avcWrench.File2 = sFile2;
 			}
-			catch{}			
+			catch (Exception oExp)
+			{
+				try { System.Windows.Forms.MessageBox.Show(oExp.Message, this.Text, System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Warning); }
+				catch { }
+			}
 		}
 	
 		protected override void Dispose( bool disposing )

@@ -68,6 +68,12 @@ namespace AutoVue.Tests
             Thread.Sleep(100);
             Assert.Equal("", error);
             Assert.Equal(file, System.IO.File.ReadAllText(log).Trim());
+
+            string path = Environment.GetEnvironmentVariable("PATH");
+            Environment.SetEnvironmentVariable("PATH", "/nonexistent");
+            try { Assert.Equal(-1, autoVueTools.View(file, ref error)); }
+            finally { Environment.SetEnvironmentVariable("PATH", path); }
+            Assert.NotEqual("", error);
         }
 
         [Fact]
@@ -149,22 +155,12 @@ namespace AutoVue.Tests
             Assert.Equal(-1, autoVueTools.SetAutoViewWaterMark("COPY", "", ref error));
             Assert.Contains("length", error.ToLower());
 
+            // A document table without rows is reported like any other failure, not thrown.
             var stamp = new DataSet();
             stamp.Tables.Add("DOCUMENT").Columns.Add("INT_REV_NO");
-            stamp.Tables[0].Rows.Add("2");
             error = "";
             Assert.Equal(-1, autoVueTools.SetAutoViewWaterMark("COPY", stamp, ref error));
             Assert.Contains("length", error.ToLower());
-        }
-
-        [Fact]
-        public void SetAutoViewWaterMark_DocumentTableWithoutRowsThrowsToTheCaller()
-        {
-            var stamp = new DataSet();
-            stamp.Tables.Add("DOCUMENT").Columns.Add("INT_REV_NO");
-            string error = "";
-
-            Assert.Throws<IndexOutOfRangeException>(() => autoVueTools.SetAutoViewWaterMark("COPY", stamp, ref error));
         }
 
         [Fact]
