@@ -448,7 +448,7 @@ namespace AutoVue
                             if (iRet < 0)
                                 throw new System.Exception(rsErr);
 
-                            foreach (DataRow drCopy in drCanCopy)
+                            foreach (DataRow drCopy in voDsDocDetails.Tables[0].Select("FILE_ID = " + iFileID))
                             {
                                 drCopy["SERVER_ID"] = viJviewServerID;
                                 drCopy["STATUS"] = (int)Shared.Enumerators.CacheFileStatus.ReplicaCached;
@@ -541,7 +541,7 @@ namespace AutoVue
                             if (iRet < 0)
                                 throw new System.Exception(rsErr);
 
-                            foreach (DataRow drCopy in drCanCopy)
+                            foreach (DataRow drCopy in voDsDocDetails.Tables[0].Select("FILE_ID = " + iFileID))
                             {
                                 drCopy["SERVER_ID"] = viJviewServerID;
                                 drCopy["STATUS"] = (int)Shared.Enumerators.CacheFileStatus.ReplicaCached;
@@ -648,7 +648,7 @@ namespace AutoVue
                             if (iRet < 0)
                                 throw new System.Exception(rsErr);
 
-                            foreach (DataRow drCopy in drCanCopy)
+                            foreach (DataRow drCopy in voDsDocDetails.Tables[0].Select("FILE_ID = " + iFileID))
                             {
                                 drCopy["SERVER_ID"] = viJviewServerID;
                                 drCopy["STATUS"] = (int)Shared.Enumerators.CacheFileStatus.ReplicaCached;
@@ -745,7 +745,7 @@ namespace AutoVue
                             if (iRet < 0)
                                 throw new System.Exception(rsErr);
 
-                            foreach (DataRow drCopy in drCanCopy)
+                            foreach (DataRow drCopy in voDsDocDetails.Tables[0].Select("FILE_ID = " + iFileID))
                             {
                                 drCopy["SERVER_ID"] = viJviewServerID;
                                 drCopy["STATUS"] = (int)Shared.Enumerators.CacheFileStatus.ReplicaCached;
@@ -840,7 +840,7 @@ namespace AutoVue
                             if (iRet < 0)
                                 throw new System.Exception(rsErr);
 
-                            foreach (DataRow drCopy in drCanCopy)
+                            foreach (DataRow drCopy in voDsDocDetails.Tables[0].Select("FILE_ID = " + iFileID))
                             {
                                 drCopy["SERVER_ID"] = viJviewServerID;
                                 drCopy["STATUS"] = (int)Shared.Enumerators.CacheFileStatus.ReplicaCached;
@@ -933,7 +933,7 @@ namespace AutoVue
                             if (iRet < 0)
                                 throw new System.Exception(rsErr);
 
-                            foreach (DataRow drCopy in drCanCopy)
+                            foreach (DataRow drCopy in voDsDocDetails.Tables[0].Select("FILE_ID = " + iFileID))
                             {
                                 drCopy["SERVER_ID"] = viJviewServerID;
                                 drCopy["STATUS"] = (int)Shared.Enumerators.CacheFileStatus.ReplicaCached;
@@ -1028,7 +1028,7 @@ namespace AutoVue
                             if (iRet < 0)
                                 throw new System.Exception(rsErr);
 
-                            foreach (DataRow drCopy in drCanCopy)
+                            foreach (DataRow drCopy in voDsDocDetails.Tables[0].Select("FILE_ID = " + iFileID))
                             {
                                 drCopy["SERVER_ID"] = viJviewServerID;
                                 drCopy["STATUS"] = (int)Shared.Enumerators.CacheFileStatus.ReplicaCached;
@@ -1126,7 +1126,7 @@ namespace AutoVue
                             if (iRet < 0)
                                 throw new System.Exception(rsErr);
 
-                            foreach (DataRow drCopy in drCanCopy)
+                            foreach (DataRow drCopy in voDsDocDetails.Tables[0].Select("FILE_ID = " + iFileID))
                             {
                                 drCopy["SERVER_ID"] = viJviewServerID;
                                 drCopy["STATUS"] = (int)Shared.Enumerators.CacheFileStatus.ReplicaCached;
@@ -1139,9 +1139,9 @@ namespace AutoVue
 
                 if (viJviewServerID == oTools.MainServerID)
                 {
-                    // Here the main-server call receives sServerPath before sViewFilePath. The
-                    // satellite call below receives them in the other order.
-                    iRet = oTools.ViewDocuments(iFileId, oTools.LoginName, oTools.MainServerID, ref sViewUser, ref sServerPath, ref sViewFilePath, Type.Missing, ref rsErr);
+                    // Like the satellite call below, the main-server call receives the file path
+                    // before the server path.
+                    iRet = oTools.ViewDocuments(iFileId, oTools.LoginName, oTools.MainServerID, ref sViewUser, ref sViewFilePath, ref sServerPath, Type.Missing, ref rsErr);
                     if (iRet < 1)
                         throw new System.Exception(rsErr);
                 }
@@ -1299,6 +1299,8 @@ namespace AutoVue
                     if (drCanCopy == null || drCanCopy.Length == 0)
                     {
                         iRet = RaiseReplicationRequest(iFileID, viJviewServerID, true, ref rsErr);
+                        if (iRet < 0)
+                            throw new System.Exception(rsErr);
                         dr["SERVER_ID"] = viJviewServerID;
                         dr["STATUS"] = (int)Shared.Enumerators.CacheFileStatus.ReplicaCached;
                     }
@@ -1346,9 +1348,9 @@ namespace AutoVue
                             if (viJviewServerID == oTools.MainServerID)
                             {
                                 iRet = oTools.PrintDocuments(iDocId, oTools.LoginName, oTools.MainServerID, ref sPrintUser, ref sPrintfilepath, Type.Missing, ref sServerCachePath, ref rsErr);
-                                // The row is marked permitted whatever PrintDocuments returns.
-                                // Only a result of exactly 1 goes on to print.
-                                drrow["IS_PERMITTED"] = 1;
+                                // The row is marked permitted only when PrintDocuments returns
+                                // 1, which also goes on to print; otherwise it is marked 0.
+                                drrow["IS_PERMITTED"] = iRet == 1 ? 1 : 0;
                             }
                             else
                             {
@@ -1364,7 +1366,7 @@ namespace AutoVue
                                 }
 
                                 iRet = oTools.PrintDocuments(iDocId, oTools.LoginName, viJviewServerID, ref sPrintUser, ref sPrintfilepath, sSubServer1, ref sServerCachePath, ref rsErr);
-                                drrow["IS_PERMITTED"] = 1;
+                                drrow["IS_PERMITTED"] = iRet == 1 ? 1 : 0;
                             }
                             if (iRet == 1)
                             {
@@ -1468,6 +1470,7 @@ namespace AutoVue
                             ofrmprintSelector.ePrintApplication = Shared.Enumerators.ControlSettings.PrintApplication.ManageDocuments;
                             ofrmprintSelector.ShowDialog();
                             oDs = ofrmprintSelector.DocData;
+                            ofrmprintSelector.Dispose();
 
                         }
                         iRet = 1;
@@ -1501,6 +1504,7 @@ namespace AutoVue
                             ofrmprintSelector.ePrintApplication = Shared.Enumerators.ControlSettings.PrintApplication.ManageDocuments;
                             ofrmprintSelector.ShowDialog();
                             oDs = ofrmprintSelector.DocData;                           
+                            ofrmprintSelector.Dispose();
                         }
                     }
                 }
@@ -1628,7 +1632,7 @@ namespace AutoVue
                 // applet profile, batch-prints the single cached file and waits for the print to
                 // finish. Only after that does it trigger the navigation that closes this window.
                 sHtmlScript = "<html>     <head>     <script>     \r\nfunction myFunction()    \r\n{var myApp = window.document.applets[\"JVue\"];window.document.applets[\"JVue\"].getActiveVueBean().getProfile().addString(\"PRINTOPTIONS\", \"PRINTERNAME\",\"" +
-                    sPrinterName +
+                    sPrinterName.Replace("\\", "\\\\") +
                     "\");  var pPropsClass = myApp.getClass(\"com.cimmetry.common.PrintProperties\"); var pProps = pPropsClass.newInstance(); pProps.setProfile(myApp.getActiveVueBean().getProfile()); var vectorClass = myApp.getClass(\"java.util.Vector\"); var fileList = vectorClass.newInstance();fileList.addElement(\"server://" +
                     sServerCachePath.Replace("\\", "\\\\") +
                     "\");myApp.batchPrint(fileList,pProps,true,true); \r\n var vcomp = myApp.waitForLastMethod(); \r\n window.location ='Document printer successfully';    \r\n}  \r\n</script>  Printing in progress'  \r\n</head>    \r\n<bodyonload=\"window.focus();\">    \r\n<form id=\"form1\" runat=\"server\" >    \r\n<APPLET   \r\nNAME=\"JVue\"    \r\nCODE=\"com.cimmetry.jvue.JVue.class\"   \r\nCODEBASE=\"" +

@@ -660,7 +660,7 @@ namespace AutoVue
                             {
                                 throw new Exception(rsErr);
                             }
-                            foreach (DataRow drSel in drSelFile)
+                            foreach (DataRow drSel in voDsDocDetails.Tables[0].Select("FILE_ID = " + iFileID))
                             {
                                 drSel["SERVER_ID"] = viJviewServerID;
                                 drSel["STATUS"] = 2;
@@ -795,7 +795,7 @@ namespace AutoVue
                             {
                                 throw new Exception(rsErr);
                             }
-                            foreach (DataRow drSel in drSelFile)
+                            foreach (DataRow drSel in voDsDocDetails.Tables[0].Select("FILE_ID = " + iFileID))
                             {
                                 drSel["SERVER_ID"] = viJviewServerID;
                                 drSel["STATUS"] = 2;
@@ -943,7 +943,7 @@ namespace AutoVue
                             {
                                 throw new Exception(rsErr);
                             }
-                            foreach (DataRow drSel in drSelFile)
+                            foreach (DataRow drSel in voDsDocDetails.Tables[0].Select("FILE_ID = " + iFileID))
                             {
                                 drSel["SERVER_ID"] = viJviewServerID;
                                 drSel["STATUS"] = 2;
@@ -1076,7 +1076,7 @@ namespace AutoVue
                             {
                                 throw new Exception(rsErr);
                             }
-                            foreach (DataRow drSel in drSelFile)
+                            foreach (DataRow drSel in voDsDocDetails.Tables[0].Select("FILE_ID = " + iFileID))
                             {
                                 drSel["SERVER_ID"] = viJviewServerID;
                                 drSel["STATUS"] = 2;
@@ -1205,7 +1205,7 @@ namespace AutoVue
                             {
                                 throw new Exception(rsErr);
                             }
-                            foreach (DataRow drSel in drSelFile)
+                            foreach (DataRow drSel in voDsDocDetails.Tables[0].Select("FILE_ID = " + iFileID))
                             {
                                 drSel["SERVER_ID"] = viJviewServerID;
                                 drSel["STATUS"] = 2;
@@ -1332,7 +1332,7 @@ namespace AutoVue
                             {
                                 throw new Exception(rsErr);
                             }
-                            foreach (DataRow drSel in drSelFile)
+                            foreach (DataRow drSel in voDsDocDetails.Tables[0].Select("FILE_ID = " + iFileID))
                             {
                                 drSel["SERVER_ID"] = viJviewServerID;
                                 drSel["STATUS"] = 2;
@@ -1463,7 +1463,7 @@ namespace AutoVue
                             {
                                 throw new Exception(rsErr);
                             }
-                            foreach (DataRow drSel in drSelFile)
+                            foreach (DataRow drSel in voDsDocDetails.Tables[0].Select("FILE_ID = " + iFileID))
                             {
                                 drSel["SERVER_ID"] = viJviewServerID;
                                 drSel["STATUS"] = 2;
@@ -1591,7 +1591,7 @@ namespace AutoVue
                             {
                                 throw new Exception(rsErr);
                             }
-                            foreach (DataRow drSel in drSelFile)
+                            foreach (DataRow drSel in voDsDocDetails.Tables[0].Select("FILE_ID = " + iFileID))
                             {
                                 drSel["SERVER_ID"] = viJviewServerID;
                                 drSel["STATUS"] = 2;
@@ -1813,6 +1813,10 @@ namespace AutoVue
                     if (drSelFile == null || drSelFile.Length == 0)
                     {
                         iresult = RaiseReplicationRequest(iFileID, viJviewServerID, true, ref rsErr);
+                        if (iresult < 0)
+                        {
+                            throw new Exception(rsErr);
+                        }
                         // The row is then stamped with this server and STATUS 2, so a later row
                         // for the same file finds a match and is not requested again.
                         drFile["SERVER_ID"] = viJviewServerID;
@@ -1886,9 +1890,9 @@ namespace AutoVue
                                ref sUserName, ref sServerCachePath, System.Type.Missing,
                                                ref sJviewServerName, ref rsErr);
 
-                            // The row is marked permitted after the call whatever the call
-                            // returned; only a result of exactly 1 leads to a print page below.
-                            drPrint["IS_PERMITTED"] = 1;
+                            // The row is marked permitted only when the call returned 1, which
+                            // also leads to a print page below; otherwise it is marked 0.
+                            drPrint["IS_PERMITTED"] = iresult == 1 ? 1 : 0;
                         }
                         else
                         {
@@ -1910,7 +1914,7 @@ namespace AutoVue
                             iresult = oTools.PrintDocuments(iIdocID, oTools.LoginName, viJviewServerID,
                                 ref sUserName, ref sServerCachePath, sJviewServerURL, ref sJviewServerName, ref rsErr);
 
-                            drPrint["IS_PERMITTED"] = 1;
+                            drPrint["IS_PERMITTED"] = iresult == 1 ? 1 : 0;
                         }
                         if (iresult == 1)
                         {
@@ -2031,6 +2035,7 @@ namespace AutoVue
                             oPrint.ePrintApplication = Shared.Enumerators.ControlSettings.PrintApplication.CAD;
                             oPrint.ShowDialog();
                             oDs = oPrint.DocData;
+                            oPrint.Dispose();
                         }
                         //-----------------------------------------------------------------
                         iresult = 1;
@@ -2068,6 +2073,7 @@ namespace AutoVue
                         oPrint.ePrintApplication = Shared.Enumerators.ControlSettings.PrintApplication.CAD;
                         oPrint.ShowDialog();
                         oDs = oPrint.DocData;
+                        oPrint.Dispose();
                     }
                 }
                 iresult = 1;
@@ -2303,7 +2309,7 @@ namespace AutoVue
                       "function myFunction()    \r\n" +
                       "{" +
                       "var myApp = window.document.applets[\"JVue\"];window.document.applets[\"JVue\"].getActiveVueBean().getProfile().addString" +
-                      "(\"PRINTOPTIONS\", \"PRINTERNAME\",\"" + sPrinterName + "\");  " +
+                      "(\"PRINTOPTIONS\", \"PRINTERNAME\",\"" + sPrinterName.Replace("\\", "\\\\") + "\");  " +
                       "var pPropsClass = myApp.getClass(\"com.cimmetry.common.PrintProperties\"); " +
                       "var pProps = pPropsClass.newInstance(); " +
                       "pProps.setProfile(myApp.getActiveVueBean().getProfile()); " +

@@ -182,7 +182,7 @@ namespace AutoVue.Tests
         [Fact]
         public void PrintDocumentServer_PrintsEachRowAndClosesOnTheMarker()
         {
-            DataSet rows = PrintRows("PDF");
+            DataSet rows = PrintRows(@"\\srv\PDF");
             DataSet printed = null;
             string html = null;
             var timer = new Timer { Interval = 100 };
@@ -200,10 +200,29 @@ namespace AutoVue.Tests
             try { result = form.printDocumentServer(new ArrayList(), 1, rows, Details(12), ref printed, ref err); }
             finally { timer.Stop(); timer.Dispose(); File.Delete(config); }
             Assert.True(result == 1, err);
-            Assert.Contains("\"PRINTOPTIONS\", \"PRINTERNAME\",\"PDF\"", html);
+            Assert.Contains("\"PRINTOPTIONS\", \"PRINTERNAME\",\"\\\\\\\\srv\\\\PDF\"", html);
             Assert.Contains("fileList.addElement(\"server://" + Copy(1, "12_b.dwg").Replace("\\", "\\\\") + "\")", html);
             Assert.Equal("1", printed.Tables[0].Rows[0]["IS_PERMITTED"]);
             Assert.False(form.Visible);
+        }
+
+        [Fact]
+        public void PrintDocumentServer_StopsOnAFileNotReplicated_AndMarksADocumentNotOpenedAsNotPermitted()
+        {
+            DataSet printed = null;
+            DataSet rows = PrintRows("PDF");
+            rows.Tables[0].Rows[0]["IDOC_ID"] = 6;
+            string config = PrinterSettings();
+            try { Assert.Equal(1, form.printDocumentServer(new ArrayList(), 1, rows, Details(11), ref printed, ref err)); }
+            finally { File.Delete(config); }
+            Assert.Equal("0", printed.Tables[0].Rows[0]["IS_PERMITTED"]);
+            Assert.Null(page.Html);
+
+            printed = null;
+            Helpers.Execute(tools, "delete from SYS_CONFIG");
+            Assert.Equal(-1, form.printDocumentServer(new ArrayList(), 1, PrintRows("PDF"), Details(12), ref printed, ref err));
+            Assert.Equal(WMsg.MsgManager.GetMessage("M_6779"), err);
+            Assert.Null(printed);
         }
 
         [Fact]
