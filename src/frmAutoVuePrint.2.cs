@@ -90,6 +90,13 @@ namespace AutoVue
                 {
                     isBulk = true;
                     r = GetPrintersForSheetSize(ref sErrMsg);
+                    // Without the printer settings a watermarking batch has no PRINTER_NAME to
+                    // print with, so it stops with the error; certificates print as handed.
+                    if (r != 1 && !bIsCalled4PrintCertificate)
+                        throw new Exception(sErrMsg);
+                    // A printer selector closed without Print hands back no rows: nothing prints.
+                    if (oDs == null)
+                        return;
                 }
 
                 // Certificate printing only loads and prints each file. There is no watermark, no
@@ -206,7 +213,7 @@ namespace AutoVue
                     r = oTools.GetData(oTools.Native, sQueries, ref oDsDoc, ref sErr);
                     if (r != 1)
                     {
-                        if (sErrMsg == "Access to the path 'C:\\Windows\\avx.ini' is denied" || sErrMsg.Contains("is denied"))
+                        if (sErr == "Access to the path 'C:\\Windows\\avx.ini' is denied" || sErr.Contains("is denied"))
                         {
                             System.Windows.Forms.MessageBox.Show(WMsg.MsgManager.GetMessage("M_4707"), oTools.ApplicationName, System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Exclamation);
                         }
@@ -260,6 +267,9 @@ namespace AutoVue
                     {
                         int.TryParse(oDsDoc.Tables[0].Rows[0]["DOC_STATUS"].ToString(), out iStatus);
                     }
+                    // Reset for each row, so an earlier document's end of life cannot mark this one
+                    // obsolete.
+                    bIsObsl = false;
                     if (oDsDoc.Tables[0].Rows[0]["END_OF_LIFE"].ToString() != string.Empty)
                     {
                         sLifeTime = oDsDoc.Tables[0].Rows[0]["END_OF_LIFE"].ToString();
@@ -419,8 +429,9 @@ namespace AutoVue
                         System.IO.File.SetAttributes(sFileName, System.IO.FileAttributes.Normal);
                     }
                     // Puts the printer read in SelectPrinter back into avx.ini. If SelectPrinter
-                    // did not reach its write step, this value is still empty.
-                    objIni.WritePrivateProfileString(sFileName, "AvPrintOptions", "PrinterName", sWrenchDefaultPrinter, ref sErrMsg);
+                    // did not reach its write step, nothing was overwritten and nothing is written.
+                    if (bIsOk)
+                        objIni.WritePrivateProfileString(sFileName, "AvPrintOptions", "PrinterName", sWrenchDefaultPrinter, ref sErrMsg);
                     sWrenchDefaultPrinter = "";
                 }
 
@@ -431,9 +442,9 @@ namespace AutoVue
                 string sWeiErr = string.Empty;
                 oWeiManager.Initialise("AutoVue.dll", "frmAutoVuePrint", ref oForm, ref sWeiErr);
             }
-            catch (Exception)
+            catch (Exception oEx)
             {
-
+                System.Windows.Forms.MessageBox.Show(oEx.Message, oTools.ApplicationName, System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Warning);
             }
             finally
             {
@@ -496,8 +507,10 @@ namespace AutoVue
             if (sPrinterName != string.Empty)
             {
                 string sSystemFolderPath = Environment.GetFolderPath(Environment.SpecialFolder.System);
-                // The read-only flag is cleared so the profile writes below can change the file.
-                System.IO.File.SetAttributes(sSystemFolderPath.Substring(0, sSystemFolderPath.Length - iSysFolderLength) + "\\avx.ini", System.IO.FileAttributes.Normal);
+                // The read-only flag is cleared so the profile writes below can change the file;
+                // a missing file is created by the profile write.
+                if (System.IO.File.Exists(sSystemFolderPath.Substring(0, sSystemFolderPath.Length - iSysFolderLength) + "\\avx.ini"))
+                    System.IO.File.SetAttributes(sSystemFolderPath.Substring(0, sSystemFolderPath.Length - iSysFolderLength) + "\\avx.ini", System.IO.FileAttributes.Normal);
                 Shared.iniOperations objDefaultIni = new Shared.iniOperations();
                 string sIniErr = string.Empty;
                 objDefaultIni.GetPrivateProfileString(sSystemFolderPath.Substring(0, sSystemFolderPath.Length - iSysFolderLength) + "\\avx.ini", "AvPrintOptions", "PrinterName", ref sWrenchDefaultPrinter, ref sIniErr);
@@ -510,8 +523,9 @@ namespace AutoVue
                 string sPaperSize = null;
                 if (sSheetSize != string.Empty)
                 {
-                    // Paper names are matched exactly and case-sensitively against the default
-                    // PrinterSettings instance, not against the printer just chosen.
+                    // Paper names are matched exactly and case-sensitively against the papers of
+                    // the printer just chosen.
+                    this.printerSettings.PrinterName = sPrinterName;
                     foreach (System.Drawing.Printing.PaperSize PPS in this.printerSettings.PaperSizes)
                     {
                         if (PPS.PaperName.Equals(sSheetSize))
@@ -547,6 +561,11 @@ namespace AutoVue
 
         protected override void Dispose(bool disposing)
         {
+            if (disposing && components != null)
+            {
+                components.Dispose();
+            }
+            base.Dispose(disposing);
         }
 
 
@@ -652,6 +671,7 @@ namespace AutoVue
                         frmPrinterSelector printerSelector = new frmPrinterSelector(ref oTools, ref oDs);
                         printerSelector.ShowDialog();
                         oDs = printerSelector.DocData;
+                        printerSelector.Dispose();
                         iRetval = 1;
                         return iRetval;
                     }
@@ -682,6 +702,7 @@ namespace AutoVue
                         frmPrinterSelector printerSelector = new frmPrinterSelector(ref oTools, ref oDs);
                         printerSelector.ShowDialog();
                         oDs = printerSelector.DocData;
+                        printerSelector.Dispose();
                     }
                 }
                 iRetval = 1;

@@ -162,6 +162,17 @@ namespace AutoVue
                 {
                     bIsBulk = true;
 					iRetVal= GetPrintersForSheetSize(ref sErr);
+					// Without the printer settings a watermarking batch has no PRINTER_NAME to
+					// print with, so it stops with the error; certificates print as handed.
+					if (iRetVal != 1 && !bIsCalled4PrintCertificate)
+					{
+						throw new Exception(sErr);
+					}
+					// A printer selector closed without Print hands back no rows: nothing prints.
+					if (oDs == null)
+					{
+						return;
+					}
 				}
 
                 if (bIsCalled4PrintCertificate)
@@ -232,14 +243,14 @@ namespace AutoVue
                                         }
                                         sRevNo = oDs.Tables[0].Rows[iCount]["REVISION_NO"].ToString();
 
-                                        if (oDs.Tables[0].Rows[0]["DOC_STATUS"].ToString() != string.Empty)
+                                        if (oDs.Tables[0].Rows[iCount]["DOC_STATUS"].ToString() != string.Empty)
                                         {   
-                                            int.TryParse(oDs.Tables[0].Rows[0]["DOC_STATUS"].ToString(), out iDocStatusValue);                                            
+                                            int.TryParse(oDs.Tables[0].Rows[iCount]["DOC_STATUS"].ToString(), out iDocStatusValue);                                            
                                         }
 
-                                        if (oDs.Tables[0].Rows[0]["END_OF_LIFE"].ToString() != string.Empty)
+                                        if (oDs.Tables[0].Rows[iCount]["END_OF_LIFE"].ToString() != string.Empty)
                                         {                                            
-                                            sEndOfLifeError = oDs.Tables[0].Rows[0]["END_OF_LIFE"].ToString();
+                                            sEndOfLifeError = oDs.Tables[0].Rows[iCount]["END_OF_LIFE"].ToString();
                                             try
                                             {
                                                 oTools.GetDate(ref sCurrentDateError, ref sErr);
@@ -255,12 +266,12 @@ namespace AutoVue
                                             }
                                             else
                                             {
-                                                iDocStatus = Convert.ToInt32(oDs.Tables[0].Rows[0]["DOC_STATUS"].ToString());
+                                                iDocStatus = Convert.ToInt32(oDs.Tables[0].Rows[iCount]["DOC_STATUS"].ToString());
                                             }
                                         }
                                         else
                                         {
-                                            iDocStatus = Convert.ToInt32(oDs.Tables[0].Rows[0]["DOC_STATUS"].ToString());
+                                            iDocStatus = Convert.ToInt32(oDs.Tables[0].Rows[iCount]["DOC_STATUS"].ToString());
                                         }
 
                                         switch (Convert.ToInt32(oDs.Tables[0].Rows[iCount]["DOC_STATUS"].ToString()))                                
@@ -321,9 +332,9 @@ namespace AutoVue
                             iRetVal = oTools.GetData(oTools.Native, saSql, ref DsGetData, ref sParam);
                             if (!(iRetVal == 1))
                             {
-                                // A warning box is shown first when sErr holds an access-denied
+                                // A warning box is shown first when sParam holds an access-denied
                                 // text; in every case Load ends here.
-                                if (sErr == "Access to the path 'C:\\Windows\\avx.ini' is denied" || sErr.Contains("is denied"))
+                                if (sParam == "Access to the path 'C:\\Windows\\avx.ini' is denied" || sParam.Contains("is denied"))
                                 {
                                     MessageBox.Show(WMsg.MsgManager.GetMessage("M_4707"), oTools.ApplicationName, MessageBoxButtons.OK, MessageBoxIcon.Warning);
                                 }
@@ -333,10 +344,10 @@ namespace AutoVue
                             {
                                 // When the row carries its own part number or external revision,
                                 // the queried part rows are cleared so the row's values can
-                                // replace them. Example: three linked parts come back and the row
+                                // replace them. Example: one or more linked parts come back and the row
                                 // has PART_NO P1 and EXTERNAL_REV_NO B; the three rows are
                                 // cleared, one P1/B row is added, and PartNo becomes P1.
-                                if (DsGetData.Tables[3].Rows.Count > 1 && ((oDs.Tables[0].Rows[iCount]["PART_NO"].ToString() != "") || (oDs.Tables[0].Rows[iCount]["EXTERNAL_REV_NO"].ToString() != "")))
+                                if (DsGetData.Tables[3].Rows.Count > 0 && ((oDs.Tables[0].Rows[iCount]["PART_NO"].ToString() != "") || (oDs.Tables[0].Rows[iCount]["EXTERNAL_REV_NO"].ToString() != "")))
                                 {
                                     DsGetData.Tables[3].Rows.Clear();
                                 }
@@ -572,8 +583,9 @@ namespace AutoVue
 
                             // Writes back the PrinterName that SelectPrinter read before
                             // overwriting it. When SelectPrinter was not called or found no
-                            // printer, sCloseName is empty and an empty PrinterName is written.
-                            oIni.WritePrivateProfileString(sAutoFilePath, "AvPrintOptions", "PrinterName", sCloseName, ref sErr);
+                            // printer, nothing was overwritten and nothing is written back.
+                            if (bIsOk)
+                                oIni.WritePrivateProfileString(sAutoFilePath, "AvPrintOptions", "PrinterName", sCloseName, ref sErr);
                             // Emptied so a later row cannot write back this row's value.
                             sCloseName = "";
                             //=====================================
@@ -597,9 +609,9 @@ namespace AutoVue
             }
             catch (Exception exp)
             {
-                // Any exception stops the remaining rows, and its message is held only in this
-                // local.
+                // Any exception stops the remaining rows, and its message is shown.
                 string sMessage = exp.Message;
+                MessageBox.Show(sMessage, oTools.ApplicationName, MessageBoxButtons.OK, MessageBoxIcon.Warning);
             }
             finally
             {
@@ -671,8 +683,10 @@ namespace AutoVue
                 {
                     string source = System.Environment.GetFolderPath(Environment.SpecialFolder.System);
 
-                    // to remove read only features from the default file
-                    File.SetAttributes(source.Substring(0, source.Length - iSysFolderLength) + "\\avx.ini", FileAttributes.Normal);
+                    // to remove read only features from the default file; a missing one is created
+                    // by the profile write
+                    if (File.Exists(source.Substring(0, source.Length - iSysFolderLength) + "\\avx.ini"))
+                        File.SetAttributes(source.Substring(0, source.Length - iSysFolderLength) + "\\avx.ini", FileAttributes.Normal);
 
                     iniOperations oIniOperations = new iniOperations();
 
@@ -689,6 +703,8 @@ namespace AutoVue
                     string sPaperSize = null;
                     if (sSheetSize != string.Empty)
                     {
+                        // The papers are those of the chosen printer.
+                        printerSettings.PrinterName = sPrinterName;
                         // Paper names must equal sSheetSize exactly, case included, and the first
                         // match wins. Example: a sheet description equal to a listed paper name
                         // writes that name as PaperFormName and its numeric RawKind as PaperSize.
@@ -773,6 +789,7 @@ namespace AutoVue
                         frmPrinterSelector oPrinterSelector = new frmPrinterSelector(ref oTools, ref oDs);
                         oPrinterSelector.ShowDialog();
                         oDs = oPrinterSelector.DocData;
+                        oPrinterSelector.Dispose();
                         iRetVal = 1;
                         return iRetVal;
                     }
@@ -802,6 +819,7 @@ namespace AutoVue
                         frmPrinterSelector oPrinterSelector = new frmPrinterSelector(ref oTools, ref oDs);
                         oPrinterSelector.ShowDialog();
                         oDs = oPrinterSelector.DocData;
+                        oPrinterSelector.Dispose();
                     }
                 }
                 iRetVal = 1;
@@ -823,7 +841,11 @@ namespace AutoVue
 		//Do not modify code with in this function
 		protected override void Dispose( bool disposing )
 		{
-		
+			if (disposing && components != null)
+			{
+				components.Dispose();
+			}
+			base.Dispose(disposing);
 		}
 
 

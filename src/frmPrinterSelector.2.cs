@@ -337,6 +337,9 @@ namespace AutoVue
 
                 foreach (DataRow row in odsSheetdataDB.Tables[0].Rows)
                 {
+                    // Sizes without a code are left out, as in the sheet-size list of Load.
+                    if (row["SHT_SIZE"].ToString() == string.Empty)
+                        continue;
                     if (odsSheetdataXML != null || odsSheetdataXML.Tables.Count != 0 || odsSheetdataXML.Tables[0].Rows.Count != 0)
                     {
                         shtSizePrinter = odsSheetdataXML.Tables[0].Select("KEY_NAME = " + Convert.ToInt32(row["SHT_SIZE"].ToString()));
@@ -417,12 +420,7 @@ namespace AutoVue
 
             string filePath = winDrive + @"\" + fileName;
 
-            if (System.IO.File.Exists(filePath))
-            {
-                // The attributes are reset to Normal, which clears read-only or hidden flags on
-                // the file before it is read.
-                System.IO.File.SetAttributes(filePath, System.IO.FileAttributes.Normal);
-            }
+            // The file is only read, so its attributes are left as they are.
 
             oIni.GetPrivateProfileString(filePath, "AvPrintOptions", "PrinterName", ref sWrenchViewerPrinterName, ref sErr);
                        
@@ -467,7 +465,7 @@ namespace AutoVue
                 rsSQRY[0] = "*,SELECT SHT_SIZE, SHT_DESC FROM DOC_SIZE_MSTR";
                 rsSQRY[1] = "*,SELECT 0 PEN_ID ,'Default' PEN_NAME  UNION  SELECT PEN_ID,PEN_NAME FROM PEN_SETTINGS_MSTR";                           
 
-                iRetVal = oTools.GetData(oTools.Native, rsSQRY, ref oDs, ref sErr);
+                iRetVal = oTools.GetData(oTools.Native, rsSQRY, ref oDs, ref rsErr);
             }
             catch (Exception ex)
             {

@@ -727,12 +727,14 @@ namespace AutoVue
                 DataRow[] dtRowsXML = new DataRow[1];
                 foreach (DataRow odsSheetDataRow in odsSheetdataDB.Tables[0].Rows)
                 {
+                    // Sizes without a code are left out, as in the sheet-size list of Load.
+                    if (odsSheetDataRow["SHT_SIZE"].ToString() == string.Empty)
+                        continue;
                     if (odsSheetdataXML != null && odsSheetdataXML.Tables.Count != 0 || odsSheetdataXML.Tables[0].Rows.Count != 0)
                         dtRowsXML = odsSheetdataXML.Tables[0].Select("KEY_NAME = " + Convert.ToInt32(odsSheetDataRow["SHT_SIZE"].ToString()));
                     if (dtRowsXML.Length != 0)
                         sWrenchViewerPrinterName = dtRowsXML[0]["KEY_VALUE"].ToString();
-                    // An empty or out-of-range SHT_SIZE throws here, and the catch turns it into
-                    // -1.
+                    // An out-of-range SHT_SIZE throws here, and the catch turns it into -1.
                     int iRow = Convert.ToInt16(odsSheetDataRow["SHT_SIZE"].ToString());
                     // With no default printers at all, every size gets the avx.ini printer.
                     if (odsSheetdataXML == null || odsSheetdataXML.Tables.Count == 0|| odsSheetdataXML.Tables[0].Rows.Count == 0)
@@ -805,11 +807,7 @@ namespace AutoVue
             string rootFolder = winFolder.Substring(0, winFolder.LastIndexOf("\\"));
             string iniFilePath = rootFolder + "\\" + sinifilename;
 
-            if (File.Exists(iniFilePath))
-            {
-                // Resets the file's attributes, such as read-only, to Normal before it is read.
-                File.SetAttributes(iniFilePath, FileAttributes.Normal);
-            }
+            // The file is only read, so its attributes are left as they are.
             // The result comes back only through the ref argument; callers do not check sErr.
             obj.GetPrivateProfileString(iniFilePath, "AvPrintOptions", "PrinterName", ref sWrenchViewerPrinterName, ref sErr);
         }
@@ -855,7 +853,7 @@ namespace AutoVue
                 // The UNION adds a fixed 'Default' pen with id 0, so the pen list is never empty
                 // when this query succeeds.
                 sSql[1] = "*,SELECT 0 PEN_ID ,'Default' PEN_NAME  UNION  SELECT PEN_ID,PEN_NAME FROM PEN_SETTINGS_MSTR";
-                iRet = oTools.GetData(oTools.Native, sSql, ref oDs, ref sErr);
+                iRet = oTools.GetData(oTools.Native, sSql, ref oDs, ref rsErr);
             }
             catch (Exception ex)
             {

@@ -105,15 +105,17 @@ namespace AutoVue.Tests
         }
 
         [Fact]
-        public void PrintBulk_SkipsRowsNotPermitted()
+        public void PrintBulk_SeveralRowsWithoutThePrinterSettings_StopWithTheError()
         {
-            Helpers.Execute(tools, "insert into DOC_INFO (IDOC_ID, DOC_NO, DOC_STATUS, INT_REV_NO) values (@p0, @p1, @p2, @p3)", 7, "D-7", 1, 2);
             string error = "";
+            int result = 0;
 
-            // The first row is unknown but not permitted: were it looked up, Load would report it.
-            Assert.Equal(1, autoVueTools.Print_Bulk(BulkRows(new object[] { 99, File("a.tif"), 0 }, new object[] { 7, File("b.tif"), 1 }), ref error));
-            Application.DoEvents();
+            // No WrenchConfig.xml lies beside the test runner, so no row has a printer to print with.
+            var boxes = Helpers.MessageBoxes(() => result = autoVueTools.Print_Bulk(BulkRows(new object[] { 99, File("a.tif"), 1 }, new object[] { 7, File("b.tif"), 1 }), ref error));
 
+            Assert.Equal(1, result);
+            Assert.Single(boxes);
+            Assert.Contains("WrenchConfig.xml", boxes[0]);
             Assert.Empty(tools.Messages);
         }
 
@@ -130,7 +132,9 @@ namespace AutoVue.Tests
 
             Assert.Equal(new[] { first, second }, AxAutoVueX.Printed);
             Assert.Equal("", ds.Tables[0].Rows[0]["ERROR_DESC"].ToString());
-            Assert.Single(PrintForms());
+            Form window = Assert.Single(PrintForms());
+            window.Close();
+            Assert.True(window.IsDisposed);
         }
 
         [Fact]
