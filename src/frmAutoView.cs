@@ -168,6 +168,14 @@ namespace AutoVue
 					System.Windows.Forms.Cursor.Current = System.Windows.Forms.Cursors.WaitCursor;
 					try 
 					{
+							// Without print permission the viewer's print option is switched off
+							// in avx.ini beside the Windows folder before the document is loaded.
+							if (!bPrintPermission)
+							{
+								string sSysDir = System.Environment.GetFolderPath(Environment.SpecialFolder.System);
+								WritePrivateProfileString("Disable", "Print", "1", sSysDir.Substring(0, sSysDir.Length - "\\system32".Length) + "\\avx.ini");
+							}
+
 							#region Setting File Path
 							// The file is assigned only when the path is non-empty and exists;
 							// otherwise the extension stays empty and the zoom below falls through
@@ -372,6 +380,13 @@ namespace AutoVue
 
 			private void frmAutoView_FormClosed(object sender, System.Windows.Forms.FormClosedEventArgs e)
 			{
+				// A viewer without print permission switched printing off in avx.ini; closing it
+				// puts back the flag that EnableDisablePrint sets for every viewer.
+				if (!bPrintPermission)
+				{
+					string sPrintErr = string.Empty;
+					new AutoVueTools(ref oTools).EnableDisablePrint(ref sPrintErr);
+				}
 				try
 				{
 					// The length of "\system32" is 9, so a system folder of C:\Windows\system32 is

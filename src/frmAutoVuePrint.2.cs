@@ -150,13 +150,13 @@ namespace AutoVue
                             return;
                         }
                         sRevisionNo = oDs.Tables[0].Rows[i]["REVISION_NO"].ToString();
-                        if (oDs.Tables[0].Rows[0]["DOC_STATUS"].ToString() != string.Empty)
+                        if (oDs.Tables[0].Rows[i]["DOC_STATUS"].ToString() != string.Empty)
                         {
-                            int.TryParse(oDs.Tables[0].Rows[0]["DOC_STATUS"].ToString(), out iDocStatus);
+                            int.TryParse(oDs.Tables[0].Rows[i]["DOC_STATUS"].ToString(), out iDocStatus);
                         }
-                        if (oDs.Tables[0].Rows[0]["END_OF_LIFE"].ToString() != string.Empty)
+                        if (oDs.Tables[0].Rows[i]["END_OF_LIFE"].ToString() != string.Empty)
                         {
-                            sLifeTime = oDs.Tables[0].Rows[0]["END_OF_LIFE"].ToString();
+                            sLifeTime = oDs.Tables[0].Rows[i]["END_OF_LIFE"].ToString();
                             try
                             {
                                 oTools.GetDate(ref sCurrentDate, ref sErrMsg);
@@ -175,12 +175,12 @@ namespace AutoVue
                             }
                             else
                             {
-                                iStatus = Convert.ToInt32(oDs.Tables[0].Rows[0]["DOC_STATUS"].ToString());
+                                iStatus = Convert.ToInt32(oDs.Tables[0].Rows[i]["DOC_STATUS"].ToString());
                             }
                         }
                         else
                         {
-                            iStatus = Convert.ToInt32(oDs.Tables[0].Rows[0]["DOC_STATUS"].ToString());
+                            iStatus = Convert.ToInt32(oDs.Tables[0].Rows[i]["DOC_STATUS"].ToString());
                         }
 
                         switch (Convert.ToInt32(oDs.Tables[0].Rows[i]["DOC_STATUS"].ToString()))
@@ -222,9 +222,9 @@ namespace AutoVue
 
                     if (oDs != null && oDs.Tables.Count > 0 && oDs.Tables[0].Rows.Count > 0)
                     {
-                        // More than one linked part is ambiguous. When the row itself carries a
-                        // part or revision, the query result is discarded in favour of it.
-                        if (oDsDoc.Tables[3].Rows.Count > 1)
+                        // When the row itself carries a part or revision, the queried parts are
+                        // discarded in favour of it.
+                        if (oDsDoc.Tables[3].Rows.Count > 0)
                         {
                             if (oDs.Tables[0].Rows[i]["PART_NO"].ToString() != "" || oDs.Tables[0].Rows[i]["EXTERNAL_REV_NO"].ToString() != "")
                             {
