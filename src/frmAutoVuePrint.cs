@@ -344,7 +344,7 @@ namespace AutoVue
                             {
                                 // When the row carries its own part number or external revision,
                                 // the queried part rows are cleared so the row's values can
-                                // replace them. Example: one or more linked parts come back and the row
+                                // replace them. Example: three linked parts come back and the row
                                 // has PART_NO P1 and EXTERNAL_REV_NO B; the three rows are
                                 // cleared, one P1/B row is added, and PartNo becomes P1.
                                 if (DsGetData.Tables[3].Rows.Count > 0 && ((oDs.Tables[0].Rows[iCount]["PART_NO"].ToString() != "") || (oDs.Tables[0].Rows[iCount]["EXTERNAL_REV_NO"].ToString() != "")))
