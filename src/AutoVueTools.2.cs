@@ -337,7 +337,7 @@ namespace AutoVue
                 // All formatting from SYS_CONFIG is applied only when the query returned at least
                 // one row. Otherwise the earlier watermark text is kept and the viewer's existing
                 // font and colours are left alone.
-                if (iRet == 1 && dsUIColor != null && dsUIColor.Tables.Count > 0 && dsUIColor.Tables[0].Rows.Count > 0)
+                if (dsUIColor != null && dsUIColor.Tables.Count > 0 && dsUIColor.Tables[0].Rows.Count > 0)
                 {
                     section = "PrintWaterMark";
                     key = "Facename";
@@ -670,7 +670,7 @@ namespace AutoVue
                 iRet = oTools.GetData(oTools.Native, asLatterSQL, ref dsUIColor, ref rsErr);
                 if (iRet != 1)
                     goto OVER;
-                if (iRet == 1 && dsUIColor != null && dsUIColor.Tables.Count > 0 && dsUIColor.Tables[0].Rows.Count > 0)
+                if (dsUIColor != null && dsUIColor.Tables.Count > 0 && dsUIColor.Tables[0].Rows.Count > 0)
                 {
                     section = "PrintWaterMark";
                     key = "Facename";
@@ -939,19 +939,22 @@ namespace AutoVue
 
                                     // Like the header, the footer reuses the header's selection,
                                     // then PartNo and PartRevNo, or opens the dialog itself.
-                                    if (s_SelPartNo == string.Empty && s_SelPartRevNo == string.Empty && (PartNo != "" || PartRevNo != ""))
-                                    {
-                                        s_SelPartNo = PartNo;
-                                        s_SelPartRevNo = PartRevNo;
-                                    }
                                     if (s_SelPartNo == string.Empty && s_SelPartRevNo == string.Empty)
                                     {
-                                        frmSelectHeaderPart frmPart = new frmSelectHeaderPart();
-                                        frmPart.Parts = oDsWatermark;
-                                        frmPart.ShowDialog();
-                                        s_SelPartNo = frmPart.SelectedPartNo;
-                                        s_SelPartRevNo = frmPart.SelectedPartRevisionNo;
-                                        frmPart.Dispose();
+                                        if (PartNo != "" || PartRevNo != "")
+                                        {
+                                            s_SelPartNo = PartNo;
+                                            s_SelPartRevNo = PartRevNo;
+                                        }
+                                        else
+                                        {
+                                            frmSelectHeaderPart frmPart = new frmSelectHeaderPart();
+                                            frmPart.Parts = oDsWatermark;
+                                            frmPart.ShowDialog();
+                                            s_SelPartNo = frmPart.SelectedPartNo;
+                                            s_SelPartRevNo = frmPart.SelectedPartRevisionNo;
+                                            frmPart.Dispose();
+                                        }
                                     }
                                     sFooter = sFooter.Replace("<Part Number>", "PART NO.: " + s_SelPartNo);
                                 }
@@ -959,19 +962,22 @@ namespace AutoVue
                                 #region <Part Revision Number>
                                 if (sFooter.Contains("<Part Revision Number>"))
                                 {
-                                    if (s_SelPartNo == string.Empty && s_SelPartRevNo == string.Empty && (PartNo != "" || PartRevNo != ""))
-                                    {
-                                        s_SelPartNo = PartNo;
-                                        s_SelPartRevNo = PartRevNo;
-                                    }
                                     if (s_SelPartNo == string.Empty && s_SelPartRevNo == string.Empty)
                                     {
-                                        frmSelectHeaderPart frmPart = new frmSelectHeaderPart();
-                                        frmPart.Parts = oDsWatermark;
-                                        frmPart.ShowDialog();
-                                        s_SelPartNo = frmPart.SelectedPartNo;
-                                        s_SelPartRevNo = frmPart.SelectedPartRevisionNo;
-                                        frmPart.Dispose();
+                                        if (PartNo != "" || PartRevNo != "")
+                                        {
+                                            s_SelPartNo = PartNo;
+                                            s_SelPartRevNo = PartRevNo;
+                                        }
+                                        else
+                                        {
+                                            frmSelectHeaderPart frmPart = new frmSelectHeaderPart();
+                                            frmPart.Parts = oDsWatermark;
+                                            frmPart.ShowDialog();
+                                            s_SelPartNo = frmPart.SelectedPartNo;
+                                            s_SelPartRevNo = frmPart.SelectedPartRevisionNo;
+                                            frmPart.Dispose();
+                                        }
                                     }
                                     sFooter = sFooter.Replace("<Part Revision Number>", "PART REV NO.: " + s_SelPartRevNo);
                                 }
