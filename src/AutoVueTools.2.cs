@@ -431,21 +431,17 @@ namespace AutoVue
                         iColourCode = int.Parse(dsUIColor.Tables[0].Rows[0]["WM_FONT_COLOUR"].ToString());
                         // An OLE colour packs the channels as 0x00BBGGRR. For example, 255 gives
                         // "255,0,0" (red) and 16711680 gives "0,0,255" (blue).
-                        int red = Convert.ToInt32((ColorTranslator.FromOle(iColourCode)).R);
-                        sRed = red.ToString();
-                        int green = Convert.ToInt32((ColorTranslator.FromOle(iColourCode)).G);
-                        sGreen = green.ToString();
-                        int blue = Convert.ToInt32((ColorTranslator.FromOle(iColourCode)).B);
-                        sBlue = blue.ToString();
+                        sRed = ColorTranslator.FromOle(iColourCode).R.ToString();
+                        sGreen = ColorTranslator.FromOle(iColourCode).G.ToString();
+                        sBlue = ColorTranslator.FromOle(iColourCode).B.ToString();
                         sColour = sRed + "," + sGreen + "," + sBlue;
                         iRet = oIniOperations.WritePrivateProfileString(filePath, section, key, sColour, ref rsErr);
                         section = "AvPrintWaterMark";
                         key = "TextColor";
                         iColourCode = int.Parse(dsUIColor.Tables[0].Rows[0]["WM_FONT_COLOUR"].ToString());
-                        sRed = Convert.ToInt32(ColorTranslator.FromOle(iColourCode).R).ToString();
-                        sGreen = Convert.ToInt32(ColorTranslator.FromOle(iColourCode).G).ToString();
-                        blue = Convert.ToInt32(ColorTranslator.FromOle(iColourCode).B);
-                        sBlue = blue.ToString();
+                        sRed = ColorTranslator.FromOle(iColourCode).R.ToString();
+                        sGreen = ColorTranslator.FromOle(iColourCode).G.ToString();
+                        sBlue = ColorTranslator.FromOle(iColourCode).B.ToString();
                         sColour = sRed + "," + sGreen + "," + sBlue;
                         iRet = oIniOperations.WritePrivateProfileString(filePath, section, key, sColour, ref rsErr);
                     }
@@ -603,29 +599,29 @@ namespace AutoVue
 
                         }
                     }
-                    // An expired document and status 4 are treated the same: both end up as status
-                    // 4 and print "DOCUMENT OBSOLETE".
-                    if (bEOL || iStatus == 4)
+                    // An expired document and an obsolete one are treated the same: both end up
+                    // obsolete and print "DOCUMENT OBSOLETE".
+                    if (bEOL || iStatus == (int)DocumentStatus.OBSOLETE)
                     {
                         bEOL = true;
-                        iStatus = 4;
+                        iStatus = (int)DocumentStatus.OBSOLETE;
                     }
                     // Status 2 and any unlisted value leave the status text empty. The watermark
                     // then has an empty field between two dashes.
                     switch (iStatus)
                     {
-                        case 0:
+                        case (int)DocumentStatus.WIP:
                             sStatus = "DOCUMENT WORK IN PROGRESS";
                             break;
-                        case 1:
+                        case (int)DocumentStatus.ISSUED:
                             sStatus = "DOCUMENT ISSUED";
                             break;
 
-                        case 3:
+                        case (int)DocumentStatus.RELEASED:
                             sStatus = "RELEASED";
                             break;
 
-                        case 4:
+                        case (int)DocumentStatus.OBSOLETE:
                             sStatus = "DOCUMENT OBSOLETE";
                             break;
 
@@ -749,21 +745,17 @@ namespace AutoVue
                         section = "PrintWaterMark";
                         key = "TextColor";
                         iColourCode = int.Parse(dsUIColor.Tables[0].Rows[0]["WM_FONT_COLOUR"].ToString());
-                        int red = Convert.ToInt32((ColorTranslator.FromOle(iColourCode)).R);
-                        sRed = red.ToString();
-                        int green = Convert.ToInt32((ColorTranslator.FromOle(iColourCode)).G);
-                        sGreen = green.ToString();
-                        int blue = Convert.ToInt32((ColorTranslator.FromOle(iColourCode)).B);
-                        sBlue = blue.ToString();
+                        sRed = ColorTranslator.FromOle(iColourCode).R.ToString();
+                        sGreen = ColorTranslator.FromOle(iColourCode).G.ToString();
+                        sBlue = ColorTranslator.FromOle(iColourCode).B.ToString();
                         sColour = sRed + "," + sGreen + "," + sBlue;
                         iRet = oIniOperations.WritePrivateProfileString(filePath, section, key, sColour, ref rsErr);
                         section = "AvPrintWaterMark";
                         key = "TextColor";
                         iColourCode = int.Parse(dsUIColor.Tables[0].Rows[0]["WM_FONT_COLOUR"].ToString());
-                        sRed = Convert.ToInt32(ColorTranslator.FromOle(iColourCode).R).ToString();
-                        sGreen = Convert.ToInt32(ColorTranslator.FromOle(iColourCode).G).ToString();
-                        blue = Convert.ToInt32(ColorTranslator.FromOle(iColourCode).B);
-                        sBlue = blue.ToString();
+                        sRed = ColorTranslator.FromOle(iColourCode).R.ToString();
+                        sGreen = ColorTranslator.FromOle(iColourCode).G.ToString();
+                        sBlue = ColorTranslator.FromOle(iColourCode).B.ToString();
                         sColour = sRed + "," + sGreen + "," + sBlue;
                         iRet = oIniOperations.WritePrivateProfileString(filePath, section, key, sColour, ref rsErr);
                     }

@@ -85,7 +85,7 @@ namespace AutoVue
         /// <returns>1: Success; -1: Failure</returns>
         public int View(string vsSourceFilePath, ref string rsErr)
         {
-            int iRetVal_ = -1;
+            int iRetVal = -1;
 
             // With .NET Framework's default shell execution, a bare file name lets Windows locate
             // avwin.exe through its search rules and registered application paths. The document
@@ -93,16 +93,16 @@ namespace AutoVue
             try
             {
                 System.Diagnostics.Process.Start("avwin.exe", "\"" + vsSourceFilePath + "\"");
-                iRetVal_ = 1;
+                iRetVal = 1;
             }
-            catch (System.Exception oException_)
+            catch (System.Exception oException)
             {
                 // Only the exception text is kept, with -1. When the launch succeeds, rsErr keeps
                 // whatever value the caller passed in.
-                rsErr = oException_.Message;
+                rsErr = oException.Message;
             }
 
-            return (iRetVal_);
+            return iRetVal;
         }
 
 
@@ -209,26 +209,26 @@ namespace AutoVue
                     // Setting the attributes to Normal removes a read-only flag, so the profile
                     // write that follows can update the file. A missing file throws the fixed
                     // message, which the catch below returns with -1, and no flag is written.
-                    if (File.Exists(sAVXPath.Substring((0), sAVXPath.Length - iSystemLength) + "\\avx.ini"))
-                        File.SetAttributes(sAVXPath.Substring((0), sAVXPath.Length - iSystemLength) + "\\avx.ini", FileAttributes.Normal);
+                    if (File.Exists(sAVXPath.Substring(0, sAVXPath.Length - iSystemLength) + "\\avx.ini"))
+                        File.SetAttributes(sAVXPath.Substring(0, sAVXPath.Length - iSystemLength) + "\\avx.ini", FileAttributes.Normal);
                     else
                         throw new Exception("Wrench Viewer is not installed on your machine.\nContact Administrator.");
 
                     // The kernel32 call creates the section or key if it is absent and replaces
                     // any existing value. The string arguments are converted to the ANSI code page
                     // because of the import's CharSet.
-                    WritePrivateProfileString("Disable", "Print", "1", sAVXPath.Substring((0), sAVXPath.Length - iSystemLength) + "\\avx.ini");
+                    WritePrivateProfileString("Disable", "Print", "1", sAVXPath.Substring(0, sAVXPath.Length - iSystemLength) + "\\avx.ini");
                 }//Print Screen
                 else
                 {
-                    if (File.Exists(sAVXPath.Substring((0), sAVXPath.Length - iSystemLength) + "\\avx.ini"))
-                        File.SetAttributes(sAVXPath.Substring((0), sAVXPath.Length - iSystemLength) + "\\avx.ini", FileAttributes.Normal);
+                    if (File.Exists(sAVXPath.Substring(0, sAVXPath.Length - iSystemLength) + "\\avx.ini"))
+                        File.SetAttributes(sAVXPath.Substring(0, sAVXPath.Length - iSystemLength) + "\\avx.ini", FileAttributes.Normal);
                     else
                         throw new Exception("Wrench Viewer is not installed on your machine.\nContact Administrator.");
 
                     // The same write as the disabling branch, with "0" so the viewer's print
                     // option is enabled again.
-                    WritePrivateProfileString("Disable", "Print", "0", sAVXPath.Substring((0), sAVXPath.Length - iSystemLength) + "\\avx.ini");
+                    WritePrivateProfileString("Disable", "Print", "0", sAVXPath.Substring(0, sAVXPath.Length - iSystemLength) + "\\avx.ini");
                 }
             }
             catch (Exception exc)
@@ -281,12 +281,12 @@ namespace AutoVue
                     // There is no existence check here. If avx.ini is missing, SetAttributes
                     // throws, the empty catch absorbs it, nothing is saved and IsOk stays
                     // unchanged.
-                    File.SetAttributes(sAVXPath.Substring((0), sAVXPath.Length - iSystemLength) + "\\avx.ini", FileAttributes.Normal);
+                    File.SetAttributes(sAVXPath.Substring(0, sAVXPath.Length - iSystemLength) + "\\avx.ini", FileAttributes.Normal);
 
                     // The chosen printer name is stored verbatim under AvPrintOptions/PrinterName,
                     // the key the viewer's print settings are read from. The return value of the
                     // write is not checked before IsOk is set.
-                    WritePrivateProfileString("AvPrintOptions", "PrinterName", sSelectedPrinter, sAVXPath.Substring((0), sAVXPath.Length - iSystemLength) + "\\avx.ini");
+                    WritePrivateProfileString("AvPrintOptions", "PrinterName", sSelectedPrinter, sAVXPath.Substring(0, sAVXPath.Length - iSystemLength) + "\\avx.ini");
                     IsOk = true;
                 }
             }
@@ -308,19 +308,17 @@ namespace AutoVue
             // Cleanup jumps past that assignment, so those paths return -1.
             int iRetVal = -1;
             int iret = -1;
-            int iConverter = 0;
+            int iColourCode = 0;
 
             string sPath = "";
             string sSection = "";
             string sKey = "";
-            string sFontDomain = "";
             string sFontStyle = "";
-            string sFontValue = "";
             string sFileName = "";
             string sFolderName = "";
             string sFilePath = "";
 
-            string sSystemFonts = "";
+            string sColourCode = "";
             string sFontCleaned = "";
 
             // These defaults apply when WM_FONT_STYLE matches none of the four recognised names:
@@ -330,18 +328,13 @@ namespace AutoVue
 
             string sDefWatermarkFontSize = "";
 
-            string sWMValue = "128";
-            string sWMValue1 = "128";
-            string sWMValue2 = "128";
-            string sWMValueColor = "128,128,128";
-
-            string sDateTime = DateTime.Now.ToString(CultureInfo.CreateSpecificCulture("en-US"));
-            string sSQLDate = oTools.LoginName.ToString();
+            string sRed = "128";
+            string sGreen = "128";
+            string sBlue = "128";
+            string sColour = "128,128,128";
 
             string[] asSQLStatements = new string[1];
             DataSet oDsConfig = new DataSet();
-
-            string sLastErrMsg = string.Empty;
 
             try
             {
@@ -351,7 +344,7 @@ namespace AutoVue
                 // characters gives "C:\Windows", and "\avx.ini" is appended.
                 sFolderName = System.Environment.GetFolderPath(System.Environment.SpecialFolder.System);
                 int ilength = ("\\system32").Length;
-                sFilePath = sFolderName.Substring((0), sFolderName.Length - ilength);
+                sFilePath = sFolderName.Substring(0, sFolderName.Length - ilength);
 
                 sPath = sFilePath + "\\" + sFileName;
 
@@ -462,27 +455,26 @@ namespace AutoVue
                                     iret = oOperation.WritePrivateProfileString(sPath, sSection, sKey, sFontCleaned, ref rsErr);
 
                                     sSection = "UI Colors";
-                                    // This variable holds the DEFAULT_VIEWER_BACKCOLOUR value, not
-                                    // a font. The same value is copied to all eight BKCOLOR keys
+                                    // DEFAULT_VIEWER_BACKCOLOUR is copied to all eight BKCOLOR keys
                                     // under UI Colors, so every document type shares one
                                     // background colour.
-                                    sSystemFonts = oDsConfig.Tables[0].Rows[0]["DEFAULT_VIEWER_BACKCOLOUR"].ToString().Trim();
+                                    sColourCode = oDsConfig.Tables[0].Rows[0]["DEFAULT_VIEWER_BACKCOLOUR"].ToString().Trim();
                                     sKey = "BKCOLOR";
-                                    iret = oOperation.WritePrivateProfileString(sPath, sSection, sKey, sSystemFonts, ref rsErr);
+                                    iret = oOperation.WritePrivateProfileString(sPath, sSection, sKey, sColourCode, ref rsErr);
                                     sKey = "BKCOLORVECTOR";
-                                    iret = oOperation.WritePrivateProfileString(sPath, sSection, sKey, sSystemFonts, ref rsErr);
+                                    iret = oOperation.WritePrivateProfileString(sPath, sSection, sKey, sColourCode, ref rsErr);
                                     sKey = "BKCOLORMONORASTER";
-                                    iret = oOperation.WritePrivateProfileString(sPath, sSection, sKey, sSystemFonts, ref rsErr);
+                                    iret = oOperation.WritePrivateProfileString(sPath, sSection, sKey, sColourCode, ref rsErr);
                                     sKey = "BKCOLORCOLORRASTER";
-                                    iret = oOperation.WritePrivateProfileString(sPath, sSection, sKey, sSystemFonts, ref rsErr);
+                                    iret = oOperation.WritePrivateProfileString(sPath, sSection, sKey, sColourCode, ref rsErr);
                                     sKey = "BKCOLORDOCUMENT";
-                                    iret = oOperation.WritePrivateProfileString(sPath, sSection, sKey, sSystemFonts, ref rsErr);
+                                    iret = oOperation.WritePrivateProfileString(sPath, sSection, sKey, sColourCode, ref rsErr);
                                     sKey = "BKCOLORSPREADSHEET";
-                                    iret = oOperation.WritePrivateProfileString(sPath, sSection, sKey, sSystemFonts, ref rsErr);
+                                    iret = oOperation.WritePrivateProfileString(sPath, sSection, sKey, sColourCode, ref rsErr);
                                     sKey = "BKCOLORDATABASE";
-                                    iret = oOperation.WritePrivateProfileString(sPath, sSection, sKey, sSystemFonts, ref rsErr);
+                                    iret = oOperation.WritePrivateProfileString(sPath, sSection, sKey, sColourCode, ref rsErr);
                                     sKey = "BKCOLORARCHIVE";
-                                    iret = oOperation.WritePrivateProfileString(sPath, sSection, sKey, sSystemFonts, ref rsErr);
+                                    iret = oOperation.WritePrivateProfileString(sPath, sSection, sKey, sColourCode, ref rsErr);
 
                                     sSection = "AvPrintWaterMark";
                                     sKey = "Facename";
@@ -493,13 +485,13 @@ namespace AutoVue
                                     // and the value is then mirrored to AvUI Colors.
                                     sSection = "UI Colors";
                                     sKey = "BKCOLOR";
-                                    sSystemFonts = oDsConfig.Tables[0].Rows[0]["DEFAULT_VIEWER_BACKCOLOUR"].ToString().Trim();
-                                    iret = oOperation.WritePrivateProfileString(sPath, sSection, sKey, sSystemFonts, ref rsErr);
+                                    sColourCode = oDsConfig.Tables[0].Rows[0]["DEFAULT_VIEWER_BACKCOLOUR"].ToString().Trim();
+                                    iret = oOperation.WritePrivateProfileString(sPath, sSection, sKey, sColourCode, ref rsErr);
 
                                     sSection = "AvUI Colors";
                                     sKey = "BKCOLOR";
-                                    sSystemFonts = oDsConfig.Tables[0].Rows[0]["DEFAULT_VIEWER_BACKCOLOUR"].ToString().Trim();
-                                    iret = oOperation.WritePrivateProfileString(sPath, sSection, sKey, sSystemFonts, ref rsErr);
+                                    sColourCode = oDsConfig.Tables[0].Rows[0]["DEFAULT_VIEWER_BACKCOLOUR"].ToString().Trim();
+                                    iret = oOperation.WritePrivateProfileString(sPath, sSection, sKey, sColourCode, ref rsErr);
 
                                     sSection = "PrintOptions";
                                     sKey = "Area";
@@ -563,27 +555,27 @@ namespace AutoVue
                                         sSection = "PrintWaterMark";
                                         sKey = "TextColor";
 
-                                        iConverter = Convert.ToInt32(oDsConfig.Tables[0].Rows[0]["WM_FONT_COLOUR"].ToString());
+                                        iColourCode = Convert.ToInt32(oDsConfig.Tables[0].Rows[0]["WM_FONT_COLOUR"].ToString());
                                         // FromOle reads an OLE colour that keeps red in the lowest
                                         // byte. 255 gives "255,0,0", 32768 gives "0,128,0" and
                                         // 16711680 gives "0,0,255".
-                                        sWMValue = Convert.ToInt32(ColorTranslator.FromOle(iConverter).R).ToString();
-                                        sWMValue1 = Convert.ToInt32(ColorTranslator.FromOle(iConverter).G).ToString();
-                                        sWMValue2 = Convert.ToInt32(ColorTranslator.FromOle(iConverter).B).ToString();
-                                        sWMValueColor = sWMValue + "," + sWMValue1 + "," + sWMValue2;
+                                        sRed = ColorTranslator.FromOle(iColourCode).R.ToString();
+                                        sGreen = ColorTranslator.FromOle(iColourCode).G.ToString();
+                                        sBlue = ColorTranslator.FromOle(iColourCode).B.ToString();
+                                        sColour = sRed + "," + sGreen + "," + sBlue;
 
-                                        iret = oOperation.WritePrivateProfileString(sPath, sSection, sKey, sWMValueColor, ref rsErr);
+                                        iret = oOperation.WritePrivateProfileString(sPath, sSection, sKey, sColour, ref rsErr);
 
 
                                         sSection = "AvPrintWaterMark";
                                         sKey = "TextColor";
-                                        iConverter = Convert.ToInt32(oDsConfig.Tables[0].Rows[0]["WM_FONT_COLOUR"].ToString());
-                                        sWMValue = Convert.ToInt32(ColorTranslator.FromOle(iConverter).R).ToString();
-                                        sWMValue1 = Convert.ToInt32(ColorTranslator.FromOle(iConverter).G).ToString();
-                                        sWMValue2 = Convert.ToInt32(ColorTranslator.FromOle(iConverter).B).ToString();
-                                        sWMValueColor = sWMValue + "," + sWMValue1 + "," + sWMValue2;
+                                        iColourCode = Convert.ToInt32(oDsConfig.Tables[0].Rows[0]["WM_FONT_COLOUR"].ToString());
+                                        sRed = ColorTranslator.FromOle(iColourCode).R.ToString();
+                                        sGreen = ColorTranslator.FromOle(iColourCode).G.ToString();
+                                        sBlue = ColorTranslator.FromOle(iColourCode).B.ToString();
+                                        sColour = sRed + "," + sGreen + "," + sBlue;
 
-                                        iret = oOperation.WritePrivateProfileString(sPath, sSection, sKey, sWMValueColor, ref rsErr);
+                                        iret = oOperation.WritePrivateProfileString(sPath, sSection, sKey, sColour, ref rsErr);
                                     }
                                 }
                             }
@@ -709,9 +701,8 @@ namespace AutoVue
             // parts (PART_NO, REV_NO). iRetVal becomes 1 only when the try block runs to its end.
             int iRetVal = -1;
             int iret = -1;
-            int iConverter = 0;
+            int iColourCode = 0;
             int iDocStatus = -1;
-            int iCount = 0;
 
             string sEOLDate = string.Empty;
             string sCurrentDate = string.Empty;
@@ -728,7 +719,7 @@ namespace AutoVue
             string sFolderName = "";
             string sFilePath = "";
 
-            string sSystemFonts = "";
+            string sColourCode = "";
             string sFontCleaned = "";
 
             // Unlike the other overload, a FONT_STYLE matching none of the four names leaves the
@@ -738,22 +729,22 @@ namespace AutoVue
 
             string sDefWatermarkFontSize = "";
 
-            string sWMValue = "128";
-            string sWMValue1 = "128";
-            string sWMValue2 = "128";
-            string sWMValueColor = "128,128,128";
+            string sRed = "128";
+            string sGreen = "128";
+            string sBlue = "128";
+            string sColour = "128,128,128";
 
             // The en-US culture fixes the month-first order and the AM/PM marker used for
             // <<Current date>> and <Time>, whatever the machine's culture is.
             string sDateTime = DateTime.Now.ToString(CultureInfo.CreateSpecificCulture("en-US"));
             // The login name, as it is, is what replaces both <<Logged in user>>
             // and <Login Name> in the texts below.
-            string sSQLDate = oTools.LoginName.ToString();
+            string sAuthorName = oTools.LoginName.ToString();
             // This is read before the try block, so a null data set throws straight to the caller.
             // An empty first table leaves the revision empty; the row-count check below handles it.
             string sRevNo = oDsWatermark.Tables[0].Rows.Count > 0 ? oDsWatermark.Tables[0].Rows[0]["INT_REV_NO"].ToString() : string.Empty;
-            string sHeaderFileName = "";
-            string sFooterFileName = "";
+            string sHeaderText = "";
+            string sFooterText = "";
             string sStatusText = "";
             // These locals shadow the PartNo and PartRevNo fields. They stay empty until a header
             // or footer token needs a part, and one resolved pair is then reused for all later
@@ -777,7 +768,7 @@ namespace AutoVue
                 // Cutting at the last backslash gives the same result as the other methods:
                 // "C:\Windows\system32" becomes "C:\Windows". This form does not depend on the
                 // length of the last segment.
-                sFilePath = sFolderName.Substring((0), sFolderName.LastIndexOf("\\"));
+                sFilePath = sFolderName.Substring(0, sFolderName.LastIndexOf("\\"));
 
                 sPath = sFilePath + "\\" + sFileName;
 
@@ -820,24 +811,24 @@ namespace AutoVue
                             bIsObsoleteDate = true;
                         }
                     }
-                    // An expired end-of-life date forces status 4, whatever DOC_STATUS held.
-                    if (bIsObsoleteDate == true || iDocStatus == 4 )
+                    // An expired end-of-life date forces the obsolete status, whatever DOC_STATUS held.
+                    if (bIsObsoleteDate == true || iDocStatus == (int)DocumentStatus.OBSOLETE)
                     {
-                        iDocStatus = 4;
+                        iDocStatus = (int)DocumentStatus.OBSOLETE;
                     }
 
                     switch (iDocStatus)
                     {
-                        case 0:
+                        case (int)DocumentStatus.WIP:
                             sStatusText = "DOCUMENT WORK IN PROGRESS";
                             break;
-                        case 1:
+                        case (int)DocumentStatus.ISSUED:
                             sStatusText = "DOCUMENT ISSUED";
                             break;
-                        case 3:
+                        case (int)DocumentStatus.RELEASED:
                             sStatusText = "RELEASED";
                             break;
-                        case 4:
+                        case (int)DocumentStatus.OBSOLETE:
                             sStatusText = "DOCUMENT OBSOLETE";
                             break;
                         default:
@@ -861,7 +852,7 @@ namespace AutoVue
                             strTmp = strTmp.Replace("<<Revision number>>", sRevNo);
 
                         if (strTmp.Contains("<<Logged in user>>"))
-                            strTmp = strTmp.Replace("<<Logged in user>>", sSQLDate);
+                            strTmp = strTmp.Replace("<<Logged in user>>", sAuthorName);
 
                         if (strTmp.Contains("<<Current date>>"))
                             strTmp = strTmp.Replace("<<Current date>>", sDateTime);
@@ -873,7 +864,7 @@ namespace AutoVue
                         else if (strTmp.Contains("<<Project id>>"))
                             strTmp = strTmp.Replace("<<Project id>>", "");
 
-                        sWaterMark = strTmp.ToString();
+                        sWaterMark = strTmp;
                     }
                 }
 
@@ -921,25 +912,25 @@ namespace AutoVue
                                 }
 
                                 sSection = "UI Colors";
-                                // This variable holds DEFAULT_VIEWER_BACKCOLOUR, copied to every
-                                // BKCOLOR key exactly as in the other overload.
-                                sSystemFonts = oDsConfig.Tables[0].Rows[0]["DEFAULT_VIEWER_BACKCOLOUR"].ToString().Trim();
+                                // DEFAULT_VIEWER_BACKCOLOUR is copied to every BKCOLOR key
+                                // exactly as in the other overload.
+                                sColourCode = oDsConfig.Tables[0].Rows[0]["DEFAULT_VIEWER_BACKCOLOUR"].ToString().Trim();
                                 sKey = "BKCOLOR";
-                                iret = oOperation.WritePrivateProfileString(sPath, sSection, sKey, sSystemFonts, ref rsErr);
+                                iret = oOperation.WritePrivateProfileString(sPath, sSection, sKey, sColourCode, ref rsErr);
                                 sKey = "BKCOLORVECTOR";
-                                iret = oOperation.WritePrivateProfileString(sPath, sSection, sKey, sSystemFonts, ref rsErr);
+                                iret = oOperation.WritePrivateProfileString(sPath, sSection, sKey, sColourCode, ref rsErr);
                                 sKey = "BKCOLORMONORASTER";
-                                iret = oOperation.WritePrivateProfileString(sPath, sSection, sKey, sSystemFonts, ref rsErr);
+                                iret = oOperation.WritePrivateProfileString(sPath, sSection, sKey, sColourCode, ref rsErr);
                                 sKey = "BKCOLORCOLORRASTER";
-                                iret = oOperation.WritePrivateProfileString(sPath, sSection, sKey, sSystemFonts, ref rsErr);
+                                iret = oOperation.WritePrivateProfileString(sPath, sSection, sKey, sColourCode, ref rsErr);
                                 sKey = "BKCOLORDOCUMENT";
-                                iret = oOperation.WritePrivateProfileString(sPath, sSection, sKey, sSystemFonts, ref rsErr);
+                                iret = oOperation.WritePrivateProfileString(sPath, sSection, sKey, sColourCode, ref rsErr);
                                 sKey = "BKCOLORSPREADSHEET";
-                                iret = oOperation.WritePrivateProfileString(sPath, sSection, sKey, sSystemFonts, ref rsErr);
+                                iret = oOperation.WritePrivateProfileString(sPath, sSection, sKey, sColourCode, ref rsErr);
                                 sKey = "BKCOLORDATABASE";
-                                iret = oOperation.WritePrivateProfileString(sPath, sSection, sKey, sSystemFonts, ref rsErr);
+                                iret = oOperation.WritePrivateProfileString(sPath, sSection, sKey, sColourCode, ref rsErr);
                                 sKey = "BKCOLORARCHIVE";
-                                iret = oOperation.WritePrivateProfileString(sPath, sSection, sKey, sSystemFonts, ref rsErr);
+                                iret = oOperation.WritePrivateProfileString(sPath, sSection, sKey, sColourCode, ref rsErr);
                                 
                                 sSection = "AvPrintWaterMark";
                                 if (oDsWatermark != null && oDsWatermark.Tables.Count > 1 && oDsWatermark.Tables[1].Rows.Count > 0 && oDsWatermark.Tables[1].Columns.Contains("FONT_NAME"))
@@ -953,13 +944,13 @@ namespace AutoVue
                                 // Colors.
                                 sSection = "UI Colors";
                                 sKey = "BKCOLOR";
-                                sSystemFonts = oDsConfig.Tables[0].Rows[0]["DEFAULT_VIEWER_BACKCOLOUR"].ToString().Trim();
-                                iret = oOperation.WritePrivateProfileString(sPath, sSection, sKey, sSystemFonts, ref rsErr);
+                                sColourCode = oDsConfig.Tables[0].Rows[0]["DEFAULT_VIEWER_BACKCOLOUR"].ToString().Trim();
+                                iret = oOperation.WritePrivateProfileString(sPath, sSection, sKey, sColourCode, ref rsErr);
 
                                 sSection = "AvUI Colors";
                                 sKey = "BKCOLOR";
-                                sSystemFonts = oDsConfig.Tables[0].Rows[0]["DEFAULT_VIEWER_BACKCOLOUR"].ToString().Trim();
-                                iret = oOperation.WritePrivateProfileString(sPath, sSection, sKey, sSystemFonts, ref rsErr);
+                                sColourCode = oDsConfig.Tables[0].Rows[0]["DEFAULT_VIEWER_BACKCOLOUR"].ToString().Trim();
+                                iret = oOperation.WritePrivateProfileString(sPath, sSection, sKey, sColourCode, ref rsErr);
 
                                 sSection = "PrintOptions";
                                 sKey = "Area";
@@ -1023,24 +1014,24 @@ namespace AutoVue
                                         sSection = "PrintWaterMark";
                                         sKey = "TextColor";
 
-                                        iConverter = Convert.ToInt32(oDsWatermark.Tables[1].Rows[0]["FONT_COLOR"].ToString());
-                                        sWMValue = Convert.ToInt32(ColorTranslator.FromOle(iConverter).R).ToString();
-                                        sWMValue1 = Convert.ToInt32(ColorTranslator.FromOle(iConverter).G).ToString();
-                                        sWMValue2 = Convert.ToInt32(ColorTranslator.FromOle(iConverter).B).ToString();
-                                        sWMValueColor = sWMValue + "," + sWMValue1 + "," + sWMValue2;
+                                        iColourCode = Convert.ToInt32(oDsWatermark.Tables[1].Rows[0]["FONT_COLOR"].ToString());
+                                        sRed = ColorTranslator.FromOle(iColourCode).R.ToString();
+                                        sGreen = ColorTranslator.FromOle(iColourCode).G.ToString();
+                                        sBlue = ColorTranslator.FromOle(iColourCode).B.ToString();
+                                        sColour = sRed + "," + sGreen + "," + sBlue;
 
-                                        iret = oOperation.WritePrivateProfileString(sPath, sSection, sKey, sWMValueColor, ref rsErr);
+                                        iret = oOperation.WritePrivateProfileString(sPath, sSection, sKey, sColour, ref rsErr);
 
 
                                         sSection = "AvPrintWaterMark";
                                         sKey = "TextColor";
-                                        iConverter = Convert.ToInt32(oDsWatermark.Tables[1].Rows[0]["FONT_COLOR"].ToString());
-                                        sWMValue = Convert.ToInt32(ColorTranslator.FromOle(iConverter).R).ToString();
-                                        sWMValue1 = Convert.ToInt32(ColorTranslator.FromOle(iConverter).G).ToString();
-                                        sWMValue2 = Convert.ToInt32(ColorTranslator.FromOle(iConverter).B).ToString();
-                                        sWMValueColor = sWMValue + "," + sWMValue1 + "," + sWMValue2;
+                                        iColourCode = Convert.ToInt32(oDsWatermark.Tables[1].Rows[0]["FONT_COLOR"].ToString());
+                                        sRed = ColorTranslator.FromOle(iColourCode).R.ToString();
+                                        sGreen = ColorTranslator.FromOle(iColourCode).G.ToString();
+                                        sBlue = ColorTranslator.FromOle(iColourCode).B.ToString();
+                                        sColour = sRed + "," + sGreen + "," + sBlue;
 
-                                        iret = oOperation.WritePrivateProfileString(sPath, sSection, sKey, sWMValueColor, ref rsErr);
+                                        iret = oOperation.WritePrivateProfileString(sPath, sSection, sKey, sColour, ref rsErr);
                                     }
                                 }
                                 // The row indexer never returns null, and the comparison with
@@ -1049,12 +1040,12 @@ namespace AutoVue
                                 // empty string, the header format is empty.
                                 if (oDsConfig.Tables[0].Rows[0]["PREVIEW_HEADER_FORMAT"] != null && oDsConfig.Tables[0].Rows[0]["PREVIEW_HEADER_FORMAT"] != (object)string.Empty)
                                 {
-                                    sHeaderFileName = oDsConfig.Tables[0].Rows[0]["PREVIEW_HEADER_FORMAT"].ToString();
+                                    sHeaderText = oDsConfig.Tables[0].Rows[0]["PREVIEW_HEADER_FORMAT"].ToString();
                                     // Each token is replaced by a label plus a value. For example,
                                     // "<Document Number>" with DOC_NO "D-1" becomes "DOC NO.:
                                     // D-1".
-                                    if (sHeaderFileName.Contains("<Document Number>"))
-                                        sHeaderFileName = sHeaderFileName.Replace("<Document Number>", "DOC NO.: " + oDsWatermark.Tables[0].Rows[0]["DOC_NO"].ToString());
+                                    if (sHeaderText.Contains("<Document Number>"))
+                                        sHeaderText = sHeaderText.Replace("<Document Number>", "DOC NO.: " + oDsWatermark.Tables[0].Rows[0]["DOC_NO"].ToString());
 
                                     // The part source depends on Tables[3]. Several rows need a
                                     // choice, a single row is used directly, and no parts table or
@@ -1063,7 +1054,7 @@ namespace AutoVue
                                     {
                                         if (oDsWatermark.Tables[3].Rows.Count > 1)
                                         {
-                                            if (sHeaderFileName.Contains("<Part Number>"))
+                                            if (sHeaderText.Contains("<Part Number>"))
                                             {
                                                 // The resolution order is: the locals if either is
                                                 // already filled, then the PartNo/PartRevNo
@@ -1093,9 +1084,9 @@ namespace AutoVue
                                                 // Both locals are filled together, so the revision
                                                 // token and the footer reuse this choice without
                                                 // another prompt, unless both came back empty.
-                                                sHeaderFileName = sHeaderFileName.Replace("<Part Number>", "PART NO.: " + sPartNo);
+                                                sHeaderText = sHeaderText.Replace("<Part Number>", "PART NO.: " + sPartNo);
                                             }
-                                            if (sHeaderFileName.Contains("<Part Revision Number>"))
+                                            if (sHeaderText.Contains("<Part Revision Number>"))
                                             {
                                                 if (sPartNo == string.Empty && sPartRevNo == string.Empty)
                                                 {
@@ -1115,63 +1106,63 @@ namespace AutoVue
                                                         fSelectPart.Dispose();
                                                     }
                                                 }
-                                                sHeaderFileName = sHeaderFileName.Replace("<Part Revision Number>", "PART REV NO.: " + sPartRevNo);
+                                                sHeaderText = sHeaderText.Replace("<Part Revision Number>", "PART REV NO.: " + sPartRevNo);
                                             }
                                         }
                                         else
                                         {
                                             // With exactly one part row, its PART_NO and REV_NO
                                             // fill the tokens without any prompt.
-                                            if (sHeaderFileName.Contains("<Part Number>"))
-                                                sHeaderFileName = sHeaderFileName.Replace("<Part Number>", "PART NO.: " + oDsWatermark.Tables[3].Rows[0]["PART_NO"].ToString());
-                                            if (sHeaderFileName.Contains("<Part Revision Number>"))
-                                                sHeaderFileName = sHeaderFileName.Replace("<Part Revision Number>", "PART REV NO.: " + oDsWatermark.Tables[3].Rows[0]["REV_NO"].ToString());
+                                            if (sHeaderText.Contains("<Part Number>"))
+                                                sHeaderText = sHeaderText.Replace("<Part Number>", "PART NO.: " + oDsWatermark.Tables[3].Rows[0]["PART_NO"].ToString());
+                                            if (sHeaderText.Contains("<Part Revision Number>"))
+                                                sHeaderText = sHeaderText.Replace("<Part Revision Number>", "PART REV NO.: " + oDsWatermark.Tables[3].Rows[0]["REV_NO"].ToString());
                                         }
                                     }
                                     else
                                     {
                                         // Without a parts table or part rows, the tokens are
                                         // removed, leaving any surrounding text in place.
-                                        if (sHeaderFileName.Contains("<Part Number>"))
-                                            sHeaderFileName = sHeaderFileName.Replace("<Part Number>", "");
-                                        if (sHeaderFileName.Contains("<Part Revision Number>"))
-                                            sHeaderFileName = sHeaderFileName.Replace("<Part Revision Number>", "");
+                                        if (sHeaderText.Contains("<Part Number>"))
+                                            sHeaderText = sHeaderText.Replace("<Part Number>", "");
+                                        if (sHeaderText.Contains("<Part Revision Number>"))
+                                            sHeaderText = sHeaderText.Replace("<Part Revision Number>", "");
                                     }
 
-                                    if (sHeaderFileName.Contains("<Login Name>"))
-                                        sHeaderFileName = sHeaderFileName.Replace("<Login Name>", sSQLDate);
+                                    if (sHeaderText.Contains("<Login Name>"))
+                                        sHeaderText = sHeaderText.Replace("<Login Name>", sAuthorName);
 
                                     // <Time> receives the full en-US date and time text, not only
                                     // the time.
-                                    if (sHeaderFileName.Contains("<Time>"))
-                                        sHeaderFileName = sHeaderFileName.Replace("<Time>", sDateTime);
+                                    if (sHeaderText.Contains("<Time>"))
+                                        sHeaderText = sHeaderText.Replace("<Time>", sDateTime);
 
-                                    if (sHeaderFileName.Contains("<Document Revision Number>"))
-                                        sHeaderFileName = sHeaderFileName.Replace("<Document Revision Number>", "DOC REV NO.: " + sRevNo);
+                                    if (sHeaderText.Contains("<Document Revision Number>"))
+                                        sHeaderText = sHeaderText.Replace("<Document Revision Number>", "DOC REV NO.: " + sRevNo);
 
                                     // The page tokens become the viewer's %p and "%p of %n" codes.
                                     // These are distinct literals, so replacing one does not alter
                                     // the other.
-                                    if (sHeaderFileName.Contains("<Page No (%p)>"))
-                                        sHeaderFileName = sHeaderFileName.Replace("<Page No (%p)>", "%p");
+                                    if (sHeaderText.Contains("<Page No (%p)>"))
+                                        sHeaderText = sHeaderText.Replace("<Page No (%p)>", "%p");
                                     
-                                    if (sHeaderFileName.Contains("<Page No (%p of %n)>"))
-                                        sHeaderFileName = sHeaderFileName.Replace("<Page No (%p of %n)>", "%p of %n");
+                                    if (sHeaderText.Contains("<Page No (%p of %n)>"))
+                                        sHeaderText = sHeaderText.Replace("<Page No (%p of %n)>", "%p of %n");
                                 }
                                 if (oDsConfig.Tables[0].Rows[0]["PREVIEW_FOOTER_FORMAT"] != null && oDsConfig.Tables[0].Rows[0]["PREVIEW_FOOTER_FORMAT"] != (object)string.Empty)
                                 {
                                     // Footer tokens follow exactly the same rules as the header. A
                                     // part chosen for the header is reused here without prompting
                                     // again.
-                                    sFooterFileName = oDsConfig.Tables[0].Rows[0]["PREVIEW_FOOTER_FORMAT"].ToString();
-                                    if (sFooterFileName.Contains("<Document Number>"))
-                                        sFooterFileName = sFooterFileName.Replace("<Document Number>", "DOC NO.: " + oDsWatermark.Tables[0].Rows[0]["DOC_NO"].ToString());
+                                    sFooterText = oDsConfig.Tables[0].Rows[0]["PREVIEW_FOOTER_FORMAT"].ToString();
+                                    if (sFooterText.Contains("<Document Number>"))
+                                        sFooterText = sFooterText.Replace("<Document Number>", "DOC NO.: " + oDsWatermark.Tables[0].Rows[0]["DOC_NO"].ToString());
 
                                     if (oDsWatermark.Tables.Count > 3 && oDsWatermark.Tables[3].Rows.Count > 0)
                                     {
                                         if (oDsWatermark.Tables[3].Rows.Count > 1)
                                         {
-                                            if (sFooterFileName.Contains("<Part Number>"))
+                                            if (sFooterText.Contains("<Part Number>"))
                                             {
                                                 if (sPartNo == string.Empty && sPartRevNo == string.Empty)
                                                 {
@@ -1191,9 +1182,9 @@ namespace AutoVue
                                                         fSelectPart.Dispose();
                                                     }
                                                 }
-                                                sFooterFileName = sFooterFileName.Replace("<Part Number>", "PART NO.: " + sPartNo);
+                                                sFooterText = sFooterText.Replace("<Part Number>", "PART NO.: " + sPartNo);
                                             }
-                                            if (sFooterFileName.Contains("<Part Revision Number>"))
+                                            if (sFooterText.Contains("<Part Revision Number>"))
                                             {
                                                 if (sPartNo == string.Empty && sPartRevNo == string.Empty)
                                                 {
@@ -1213,39 +1204,39 @@ namespace AutoVue
                                                         fSelectPart.Dispose();
                                                     }
                                                 }
-                                                sFooterFileName = sFooterFileName.Replace("<Part Revision Number>", "PART REV NO.: " + sPartRevNo);
+                                                sFooterText = sFooterText.Replace("<Part Revision Number>", "PART REV NO.: " + sPartRevNo);
                                             }
                                         }
                                         else
                                         {
-                                            if (sFooterFileName.Contains("<Part Number>"))
-                                                sFooterFileName = sFooterFileName.Replace("<Part Number>", "PART NO.: " + oDsWatermark.Tables[3].Rows[0]["PART_NO"].ToString());
-                                            if (sFooterFileName.Contains("<Part Revision Number>"))
-                                                sFooterFileName = sFooterFileName.Replace("<Part Revision Number>", "PART REV NO.: " + oDsWatermark.Tables[3].Rows[0]["REV_NO"].ToString());
+                                            if (sFooterText.Contains("<Part Number>"))
+                                                sFooterText = sFooterText.Replace("<Part Number>", "PART NO.: " + oDsWatermark.Tables[3].Rows[0]["PART_NO"].ToString());
+                                            if (sFooterText.Contains("<Part Revision Number>"))
+                                                sFooterText = sFooterText.Replace("<Part Revision Number>", "PART REV NO.: " + oDsWatermark.Tables[3].Rows[0]["REV_NO"].ToString());
                                         }
                                     }
                                     else
                                     {
-                                        if (sFooterFileName.Contains("<Part Number>"))
-                                            sFooterFileName = sFooterFileName.Replace("<Part Number>", "");
-                                        if (sFooterFileName.Contains("<Part Revision Number>"))
-                                            sFooterFileName = sFooterFileName.Replace("<Part Revision Number>", "");
+                                        if (sFooterText.Contains("<Part Number>"))
+                                            sFooterText = sFooterText.Replace("<Part Number>", "");
+                                        if (sFooterText.Contains("<Part Revision Number>"))
+                                            sFooterText = sFooterText.Replace("<Part Revision Number>", "");
                                     }
 
-                                    if (sFooterFileName.Contains("<Login Name>"))
-                                        sFooterFileName = sFooterFileName.Replace("<Login Name>", sSQLDate);
+                                    if (sFooterText.Contains("<Login Name>"))
+                                        sFooterText = sFooterText.Replace("<Login Name>", sAuthorName);
 
-                                    if (sFooterFileName.Contains("<Time>"))
-                                        sFooterFileName = sFooterFileName.Replace("<Time>", sDateTime);
+                                    if (sFooterText.Contains("<Time>"))
+                                        sFooterText = sFooterText.Replace("<Time>", sDateTime);
 
-                                    if (sFooterFileName.Contains("<Document Revision Number>"))
-                                        sFooterFileName = sFooterFileName.Replace("<Document Revision Number>", "DOC REV NO.: " + sRevNo);
+                                    if (sFooterText.Contains("<Document Revision Number>"))
+                                        sFooterText = sFooterText.Replace("<Document Revision Number>", "DOC REV NO.: " + sRevNo);
 
-                                    if (sFooterFileName.Contains("<Page No (%p)>"))
-                                        sFooterFileName = sFooterFileName.Replace("<Page No (%p)>", "%p");
+                                    if (sFooterText.Contains("<Page No (%p)>"))
+                                        sFooterText = sFooterText.Replace("<Page No (%p)>", "%p");
 
-                                    if (sFooterFileName.Contains("<Page No (%p of %n)>"))
-                                        sFooterFileName = sFooterFileName.Replace("<Page No (%p of %n)>", "%p of %n");
+                                    if (sFooterText.Contains("<Page No (%p of %n)>"))
+                                        sFooterText = sFooterText.Replace("<Page No (%p of %n)>", "%p of %n");
                                 }
 
                                 // The header text is written only inside this block. Alignment 0
@@ -1261,7 +1252,7 @@ namespace AutoVue
                                         {
                                             sSection = "AvPrintHeadersFooters";
                                             sKey = "LeftHeader";
-                                            iret = oOperation.WritePrivateProfileString(sPath, sSection, sKey, sHeaderFileName, ref rsErr);
+                                            iret = oOperation.WritePrivateProfileString(sPath, sSection, sKey, sHeaderText, ref rsErr);
                                             sSection = "AvPrintHeadersFooters";
                                             sKey = "CenterHeader";
                                             iret = oOperation.WritePrivateProfileString(sPath, sSection, sKey, string.Empty, ref rsErr);
@@ -1276,7 +1267,7 @@ namespace AutoVue
                                             iret = oOperation.WritePrivateProfileString(sPath, sSection, sKey, string.Empty, ref rsErr);
                                             sSection = "AvPrintHeadersFooters";
                                             sKey = "CenterHeader";
-                                            iret = oOperation.WritePrivateProfileString(sPath, sSection, sKey, sHeaderFileName, ref rsErr);
+                                            iret = oOperation.WritePrivateProfileString(sPath, sSection, sKey, sHeaderText, ref rsErr);
                                             sSection = "AvPrintHeadersFooters";
                                             sKey = "RightHeader";
                                             iret = oOperation.WritePrivateProfileString(sPath, sSection, sKey, string.Empty, ref rsErr);
@@ -1291,7 +1282,7 @@ namespace AutoVue
                                             iret = oOperation.WritePrivateProfileString(sPath, sSection, sKey, string.Empty, ref rsErr);
                                             sSection = "AvPrintHeadersFooters";
                                             sKey = "RightHeader";
-                                            iret = oOperation.WritePrivateProfileString(sPath, sSection, sKey, sHeaderFileName, ref rsErr);
+                                            iret = oOperation.WritePrivateProfileString(sPath, sSection, sKey, sHeaderText, ref rsErr);
                                         }
                                     }
                                 }
@@ -1309,7 +1300,7 @@ namespace AutoVue
                                         {
                                             sSection = "AvPrintHeadersFooters";
                                             sKey = "LeftFooter";
-                                            iret = oOperation.WritePrivateProfileString(sPath, sSection, sKey, sFooterFileName, ref rsErr);
+                                            iret = oOperation.WritePrivateProfileString(sPath, sSection, sKey, sFooterText, ref rsErr);
                                             sSection = "AvPrintHeadersFooters";
                                             sKey = "CenterFooter";
                                             iret = oOperation.WritePrivateProfileString(sPath, sSection, sKey, string.Empty, ref rsErr);
@@ -1324,7 +1315,7 @@ namespace AutoVue
                                             iret = oOperation.WritePrivateProfileString(sPath, sSection, sKey, string.Empty, ref rsErr);
                                             sSection = "AvPrintHeadersFooters";
                                             sKey = "CenterFooter";
-                                            iret = oOperation.WritePrivateProfileString(sPath, sSection, sKey, sFooterFileName, ref rsErr);
+                                            iret = oOperation.WritePrivateProfileString(sPath, sSection, sKey, sFooterText, ref rsErr);
                                             sSection = "AvPrintHeadersFooters";
                                             sKey = "RightFooter";
                                             iret = oOperation.WritePrivateProfileString(sPath, sSection, sKey, string.Empty, ref rsErr);
@@ -1339,7 +1330,7 @@ namespace AutoVue
                                             iret = oOperation.WritePrivateProfileString(sPath, sSection, sKey, string.Empty, ref rsErr);
                                             sSection = "AvPrintHeadersFooters";
                                             sKey = "RightFooter";
-                                            iret = oOperation.WritePrivateProfileString(sPath, sSection, sKey, sFooterFileName, ref rsErr);
+                                            iret = oOperation.WritePrivateProfileString(sPath, sSection, sKey, sFooterText, ref rsErr);
                                         }
                                     }
                                 }
@@ -1426,7 +1417,7 @@ namespace AutoVue
             sFolderName = null;
             sFilePath = null;
 
-            sSystemFonts = null;
+            sColourCode = null;
             sFontCleaned = null;
 
             sFontValueWeight = null;
@@ -1434,17 +1425,17 @@ namespace AutoVue
 
             sDefWatermarkFontSize = null;
 
-            sWMValue = null;
-            sWMValue1 = null;
-            sWMValue2 = null;
-            sWMValueColor = null;
+            sRed = null;
+            sGreen = null;
+            sBlue = null;
+            sColour = null;
 
             sDateTime = null;
-            sSQLDate = null;
+            sAuthorName = null;
 
             sRevNo = null;
             sStatusText = null;
-            sHeaderFileName = null;
+            sHeaderText = null;
             
             asSQLStatements = null;
 
