@@ -167,11 +167,11 @@ namespace AutoVue
                             {
                             }
                             // If either date fails to convert, the empty catch leaves both dates
-                            // at DateTime.MinValue. The comparison is then false, and only a
-                            // status of 4 marks the document obsolete.
-                            if (dtLifeTime.Date < dtCrtDate.Date || iDocStatus == 4)
+                            // at DateTime.MinValue. The comparison is then false, and only an
+                            // obsolete status marks the document obsolete.
+                            if (dtLifeTime.Date < dtCrtDate.Date || iDocStatus == (int)Shared.DocumentStatus.OBSOLETE)
                             {
-                                iStatus = 4;
+                                iStatus = (int)Shared.DocumentStatus.OBSOLETE;
                             }
                             else
                             {
@@ -185,16 +185,16 @@ namespace AutoVue
 
                         switch (Convert.ToInt32(oDs.Tables[0].Rows[i]["DOC_STATUS"].ToString()))
                         {
-                            case 0:
+                            case (int)Shared.DocumentStatus.WIP:
                                 sDocumentStatus = "WORK IN PROGRESS";
                                 break;
-                            case 1:
+                            case (int)Shared.DocumentStatus.ISSUED:
                                 sDocumentStatus = "ISSUED";
                                 break;
-                            case 3:
+                            case (int)Shared.DocumentStatus.RELEASED:
                                 sDocumentStatus = "RELEASED";
                                 break;
-                            case 4:
+                            case (int)Shared.DocumentStatus.OBSOLETE:
                                 sDocumentStatus = "DOCUMENT OBSOLETE";
                                 break;
                         }
@@ -289,9 +289,9 @@ namespace AutoVue
                             bIsObsl = true;
                         }
                     }
-                    if (bIsObsl || iStatus == 4)
+                    if (bIsObsl || iStatus == (int)Shared.DocumentStatus.OBSOLETE)
                     {
-                        iStatus = 4;
+                        iStatus = (int)Shared.DocumentStatus.OBSOLETE;
                     }
 
                     // With no SYS_CONFIG row, fixed English texts are used. Otherwise the
@@ -301,7 +301,7 @@ namespace AutoVue
                     {
                         switch (iStatus)
                         {
-                            case 0:
+                            case (int)Shared.DocumentStatus.WIP:
                                 // Status 0 with rows in DOC_INFO_REV means a revision is in
                                 // progress, so it gets the under-revision mark instead of work in
                                 // progress.
@@ -314,13 +314,13 @@ namespace AutoVue
                                     sWatermark = "DOCUMENT WORK IN PROGRESS";
                                 }
                                 break;
-                            case 1:
+                            case (int)Shared.DocumentStatus.ISSUED:
                                 sWatermark = "DOCUMENT ISSUED";
                                 break;
-                            case 3:
+                            case (int)Shared.DocumentStatus.RELEASED:
                                 sWatermark = "RELEASED";
                                 break;
-                            case 4:
+                            case (int)Shared.DocumentStatus.OBSOLETE:
                                 sWatermark = "DOCUMENT OBSOLETE";
                                 break;
                         }
@@ -329,7 +329,7 @@ namespace AutoVue
                     {
                         switch (iStatus)
                         {
-                            case 0:
+                            case (int)Shared.DocumentStatus.WIP:
                                 if (oDsDoc.Tables[2].Select(" IDOC_ID = " + iDocId.ToString().Trim()).Length > 0)
                                 {
                                     sWatermark = oDsDoc.Tables[1].Rows[0]["WM_UNDER_REVISION"].ToString();
@@ -339,13 +339,13 @@ namespace AutoVue
                                     sWatermark = oDsDoc.Tables[1].Rows[0]["WM_WIP"].ToString();
                                 }
                                 break;
-                            case 1:
+                            case (int)Shared.DocumentStatus.ISSUED:
                                 sWatermark = oDsDoc.Tables[1].Rows[0]["WM_RELESAED"].ToString();
                                 break;
-                            case 3:
+                            case (int)Shared.DocumentStatus.RELEASED:
                                 sWatermark = oDsDoc.Tables[1].Rows[0]["WM_WF_COMPLETED"].ToString();
                                 break;
-                            case 4:
+                            case (int)Shared.DocumentStatus.OBSOLETE:
                                 sWatermark = oDsDoc.Tables[1].Rows[0]["WM_OBSOLETE"].ToString();
                                 break;
                         }

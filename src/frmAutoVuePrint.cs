@@ -90,7 +90,6 @@ namespace AutoVue
 			//
 			InitializeComponent();
 
-			this.oDs = new System.Data.DataSet() ;
 			// Keeps the caller's DataSet object itself. This constructor leaves both flags false,
 			// so Load takes the watermarking path.
 			this.oDs = voDs;
@@ -131,15 +130,14 @@ namespace AutoVue
 			int iDocStatus =-1;
 			int iDocStatusValue =0;
 
-			string sCurrentDateError = string.Empty;
-			string sEndOfLifeError = string.Empty;
+			string sCurrentDate = string.Empty;
+			string sEndOfLife = string.Empty;
 
             // Both dates also live across rows. A failed parse leaves the previous values in
             // place, and while both are still default, neither counts as earlier than the other.
-            DateTime dCureentDate = new DateTime();
+            DateTime dCurrentDate = new DateTime();
             DateTime dEndOfLife = new DateTime();
 			
-			System.Data.DataSet oDs2Print = new System.Data.DataSet() ;
 			System.Data.DataSet oConfigDS=new System.Data.DataSet ();
 			string []saSqls= new string [1];
             string sCurrDate = "";
@@ -147,7 +145,7 @@ namespace AutoVue
             string sRevNo = "";
             bool bIsBulk = false;
             bool bIsEOL = false;
-            string sCloseName = string.Empty;
+            string sWrenchDefaultPrinter = string.Empty;
             Shared.iniOperations oIni = new Shared.iniOperations();
 			try
 			{
@@ -250,17 +248,17 @@ namespace AutoVue
 
                                         if (oDs.Tables[0].Rows[iCount]["END_OF_LIFE"].ToString() != string.Empty)
                                         {                                            
-                                            sEndOfLifeError = oDs.Tables[0].Rows[iCount]["END_OF_LIFE"].ToString();
+                                            sEndOfLife = oDs.Tables[0].Rows[iCount]["END_OF_LIFE"].ToString();
                                             try
                                             {
-                                                oTools.GetDate(ref sCurrentDateError, ref sErr);
-                                                dCureentDate = Convert.ToDateTime(sCurrentDateError);
+                                                oTools.GetDate(ref sCurrentDate, ref sErr);
+                                                dCurrentDate = Convert.ToDateTime(sCurrentDate);
 
-                                                dEndOfLife = Convert.ToDateTime(sEndOfLifeError);
+                                                dEndOfLife = Convert.ToDateTime(sEndOfLife);
                                             }
                                             catch 
                                             { }
-                                            if (dEndOfLife.Date < dCureentDate.Date || iDocStatusValue == 4)
+                                            if (dEndOfLife.Date < dCurrentDate.Date || iDocStatusValue == (int)DocumentStatus.OBSOLETE)
                                             {
                                                 iDocStatus = (int)DocumentStatus.OBSOLETE;
                                             }
@@ -394,28 +392,28 @@ namespace AutoVue
                             bIsEOL = false;
                             if (DsGetData.Tables[0].Rows[0]["END_OF_LIFE"].ToString() != string.Empty)
                             {
-                                sEndOfLifeError = DsGetData.Tables[0].Rows[0]["END_OF_LIFE"].ToString();
+                                sEndOfLife = DsGetData.Tables[0].Rows[0]["END_OF_LIFE"].ToString();
                                 try
                                 {
                                     // The date from GetDate and END_OF_LIFE must both parse. Any
                                     // failure is swallowed, and the dates keep their previous
                                     // values.
-                                    oTools.GetDate(ref sCurrentDateError, ref sParam);
-                                    dCureentDate = Convert.ToDateTime(sCurrentDateError);
-                                    dEndOfLife = Convert.ToDateTime(sEndOfLifeError);
+                                    oTools.GetDate(ref sCurrentDate, ref sParam);
+                                    dCurrentDate = Convert.ToDateTime(sCurrentDate);
+                                    dEndOfLife = Convert.ToDateTime(sEndOfLife);
                                 }
                                 catch
                                 { }
                                 // Only whole days are compared, so a document whose end of life is
                                 // today is not yet obsolete.
-                                if (dEndOfLife.Date < dCureentDate.Date)
+                                if (dEndOfLife.Date < dCurrentDate.Date)
                                 {
                                     bIsEOL = true;
                                 }
                             }
-                            // A past end of life or a stored status of 4 forces the OBSOLETE
+                            // A past end of life or a stored obsolete status forces the OBSOLETE
                             // watermark, whatever the other status was.
-                            if (bIsEOL || iDocStatus == 4)
+                            if (bIsEOL || iDocStatus == (int)DocumentStatus.OBSOLETE)
                             {
                                 iDocStatus = (int)DocumentStatus.OBSOLETE;
                             }
@@ -504,11 +502,11 @@ namespace AutoVue
                             if (bIsBulk)
                             {
                                 // A bulk row with no printer mapped or chosen is neither printed
-                                // nor logged. SelectPrinter is not called for it, so sCloseName
+                                // nor logged. SelectPrinter is not called for it, so sWrenchDefaultPrinter
                                 // stays empty.
                                 if (oDs.Tables[0].Rows[iCount]["PRINTER_NAME"] != System.DBNull.Value)
                                 {
-                                    SelectPrinter(oDs.Tables[0].Rows[iCount]["PRINTER_NAME"].ToString(), oDs.Tables[0].Rows[iCount]["SHT_DESC"].ToString(), bIsBulk, ref sCloseName);
+                                    SelectPrinter(oDs.Tables[0].Rows[iCount]["PRINTER_NAME"].ToString(), oDs.Tables[0].Rows[iCount]["SHT_DESC"].ToString(), bIsBulk, ref sWrenchDefaultPrinter);
                                 }
                                 else
                                 {
@@ -519,7 +517,7 @@ namespace AutoVue
                             {
                                 // No printer name is passed, so SelectPrinter falls back to the
                                 // row's PRINTER_NAME, then avx.ini, then the print dialog.
-                                SelectPrinter(string.Empty, oDs.Tables[0].Rows[iCount]["SHT_DESC"].ToString(), bIsBulk, ref sCloseName);
+                                SelectPrinter(string.Empty, oDs.Tables[0].Rows[iCount]["SHT_DESC"].ToString(), bIsBulk, ref sWrenchDefaultPrinter);
                             }
 
                             if (bIsOk)
@@ -585,9 +583,9 @@ namespace AutoVue
                             // overwriting it. When SelectPrinter was not called or found no
                             // printer, nothing was overwritten and nothing is written back.
                             if (bIsOk)
-                                oIni.WritePrivateProfileString(sAutoFilePath, "AvPrintOptions", "PrinterName", sCloseName, ref sErr);
+                                oIni.WritePrivateProfileString(sAutoFilePath, "AvPrintOptions", "PrinterName", sWrenchDefaultPrinter, ref sErr);
                             // Emptied so a later row cannot write back this row's value.
-                            sCloseName = "";
+                            sWrenchDefaultPrinter = "";
                             //=====================================
                         }
 
@@ -610,8 +608,7 @@ namespace AutoVue
             catch (Exception exp)
             {
                 // Any exception stops the remaining rows, and its message is shown.
-                string sMessage = exp.Message;
-                MessageBox.Show(sMessage, oTools.ApplicationName, MessageBoxButtons.OK, MessageBoxIcon.Warning);
+                MessageBox.Show(exp.Message, oTools.ApplicationName, MessageBoxButtons.OK, MessageBoxIcon.Warning);
             }
             finally
             {
