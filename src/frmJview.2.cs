@@ -10,11 +10,9 @@ namespace AutoVue
     public partial class frmJview : Form
     {
         private Shared.Tools oTools;
-        string suRlNavigate = string.Empty;
         private Uri uUrl;
         private string[] sCacheclear;
         private bool bIsmarkupCreate=false;
-        string sSmainSite = string.Empty;
         private int iJviewServer = -1;
         #region " Constructors "
         /// <summary>
@@ -1194,7 +1192,7 @@ namespace AutoVue
         /// <summary>
         /// Create file replication request.
         /// </summary>
-        private int RaiseReplicationRequest(int viFileID, int viserverId, bool bisForecReplicate, ref string rsErr)
+        private int RaiseReplicationRequest(int viFileID, int viserverId, bool bIsForceReplicate, ref string rsErr)
         {
             int iRet = -1;
             int iIsFileRepAllowed = -1;            
@@ -1228,7 +1226,7 @@ namespace AutoVue
                     {
                         // For the main server, no server address is passed. A satellite gets its
                         // validated sub-server URL.
-                        iRet = oTools.RaiseReplicationRequest(viFileID, viserverId, Type.Missing, bisForecReplicate, ref rsErr);
+                        iRet = oTools.RaiseReplicationRequest(viFileID, viserverId, Type.Missing, bIsForceReplicate, ref rsErr);
                         this.Cursor = System.Windows.Forms.Cursors.Default;
                         return iRet;
                     }
@@ -1242,7 +1240,7 @@ namespace AutoVue
                         {
                             throw new System.Exception(sErrMsgs);
                         }
-                        iRet = oTools.RaiseReplicationRequest(viFileID, viserverId, sSubServer, bisForecReplicate, ref rsErr);
+                        iRet = oTools.RaiseReplicationRequest(viFileID, viserverId, sSubServer, bIsForceReplicate, ref rsErr);
                         this.Cursor = System.Windows.Forms.Cursors.Default;
                         return iRet;
                     }

@@ -42,8 +42,6 @@ namespace AutoVue
         /// </summary>
         private System.Uri uUrl;
         private System.Windows.Forms.WebBrowser wbViewer;
-        private string suRlNavigate = string.Empty;
-        private string sSmainSite = string.Empty;
         /// <summary>
         /// Applet user names whose viewer cache is cleared when the form closes. The server-file
         /// page builders replace it with a one-element array holding the user name they wrote into
@@ -302,7 +300,7 @@ namespace AutoVue
                         // give the filter "FILE_ID = 17 AND SERVER_ID = 3 AND STATUS = 2", and any
                         // match skips replication for that row.
                         DataRow[] drSelFile = voDsDocDetails.Tables[0].Select("FILE_ID  =  " + iFileID +
-                                                    " AND SERVER_ID = " + viJviewServerID + " AND STATUS = " + (2).ToString());
+                                                    " AND SERVER_ID = " + viJviewServerID + " AND STATUS = " + ((int)Shared.Enumerators.CacheFileStatus.ReplicaCached).ToString());
 
                         if (drSelFile == null || drSelFile.Length == 0)
                         {
@@ -319,7 +317,7 @@ namespace AutoVue
                             // match the filter, so within one call each file is requested once;
                             // these edits change the DataSet the caller passed in.
                             drFile["SERVER_ID"] = viJviewServerID;
-                            drFile["STATUS"] = 2;
+                            drFile["STATUS"] = (int)Shared.Enumerators.CacheFileStatus.ReplicaCached;
                         }
                     }
                 }
@@ -459,7 +457,7 @@ namespace AutoVue
                         // ID and STATUS 2, and it searches the whole first table, not just this
                         // row.
                         DataRow[] drSelFile = voDsDocDetails.Tables[0].Select("FILE_ID  =  " + iFileID +
-                                                    " AND SERVER_ID = " + viJviewServerID + " AND STATUS = " + (2).ToString());
+                                                    " AND SERVER_ID = " + viJviewServerID + " AND STATUS = " + ((int)Shared.Enumerators.CacheFileStatus.ReplicaCached).ToString());
 
                         if (drSelFile == null || drSelFile.Length == 0)
                         {
@@ -475,7 +473,7 @@ namespace AutoVue
                             // After a successful request the row is stamped with this server and
                             // STATUS 2, so a later row for the same file finds a match and is not
                             // requested again.
-                            drFile["STATUS"] = 2;
+                            drFile["STATUS"] = (int)Shared.Enumerators.CacheFileStatus.ReplicaCached;
                         }
                     }
                 }
@@ -649,7 +647,7 @@ namespace AutoVue
                         // Same presence filter as in ViewDocuments: file ID, this server, STATUS
                         // 2.
                         DataRow[] drSelFile = voDsDocDetails.Tables[0].Select("FILE_ID  =  " + iFileID +
-                                                    " AND SERVER_ID = " + viJviewServerID + " AND STATUS = " + (2).ToString());
+                                                    " AND SERVER_ID = " + viJviewServerID + " AND STATUS = " + ((int)Shared.Enumerators.CacheFileStatus.ReplicaCached).ToString());
 
                         if (drSelFile == null || drSelFile.Length == 0)
                         {
@@ -663,7 +661,7 @@ namespace AutoVue
                             foreach (DataRow drSel in voDsDocDetails.Tables[0].Select("FILE_ID = " + iFileID))
                             {
                                 drSel["SERVER_ID"] = viJviewServerID;
-                                drSel["STATUS"] = 2;
+                                drSel["STATUS"] = (int)Shared.Enumerators.CacheFileStatus.ReplicaCached;
                             }
                         }
                     }
@@ -784,7 +782,7 @@ namespace AutoVue
                         // filter and the request.
                         int.TryParse(drFile["FILE_ID"].ToString(), out iFileID);
                         DataRow[] drSelFile = voDsDocDetails.Tables[0].Select("FILE_ID  =  " + iFileID +
-                                                    " AND SERVER_ID = " + viJviewServerID + " AND STATUS = " + (2).ToString());
+                                                    " AND SERVER_ID = " + viJviewServerID + " AND STATUS = " + ((int)Shared.Enumerators.CacheFileStatus.ReplicaCached).ToString());
 
                         if (drSelFile == null || drSelFile.Length == 0)
                         {
@@ -798,7 +796,7 @@ namespace AutoVue
                             foreach (DataRow drSel in voDsDocDetails.Tables[0].Select("FILE_ID = " + iFileID))
                             {
                                 drSel["SERVER_ID"] = viJviewServerID;
-                                drSel["STATUS"] = 2;
+                                drSel["STATUS"] = (int)Shared.Enumerators.CacheFileStatus.ReplicaCached;
                             }
 
                         }
@@ -932,7 +930,7 @@ namespace AutoVue
                         // Non-numeric file IDs parse to 0, as in the other entry points.
                         int.TryParse(drFile["FILE_ID"].ToString(), out iFileID);
                         DataRow[] drSelFile = voDsDocDetails.Tables[0].Select("FILE_ID  =  " + iFileID +
-                                                    " AND SERVER_ID = " + viJviewServerID + " AND STATUS = " + (2).ToString());
+                                                    " AND SERVER_ID = " + viJviewServerID + " AND STATUS = " + ((int)Shared.Enumerators.CacheFileStatus.ReplicaCached).ToString());
 
                         if (drSelFile == null || drSelFile.Length == 0)
                         {
@@ -946,7 +944,7 @@ namespace AutoVue
                             foreach (DataRow drSel in voDsDocDetails.Tables[0].Select("FILE_ID = " + iFileID))
                             {
                                 drSel["SERVER_ID"] = viJviewServerID;
-                                drSel["STATUS"] = 2;
+                                drSel["STATUS"] = (int)Shared.Enumerators.CacheFileStatus.ReplicaCached;
                             }
 
                         }
@@ -1065,7 +1063,7 @@ namespace AutoVue
                         // request.
                         int.TryParse(drFile["FILE_ID"].ToString(), out iFileID);
                         DataRow[] drSelFile = voDsDocDetails.Tables[0].Select("FILE_ID  =  " + iFileID +
-                                                    " AND SERVER_ID = " + viJviewServerID + " AND STATUS = " + (2).ToString());
+                                                    " AND SERVER_ID = " + viJviewServerID + " AND STATUS = " + ((int)Shared.Enumerators.CacheFileStatus.ReplicaCached).ToString());
 
                         if (drSelFile == null || drSelFile.Length == 0)
                         {
@@ -1079,7 +1077,7 @@ namespace AutoVue
                             foreach (DataRow drSel in voDsDocDetails.Tables[0].Select("FILE_ID = " + iFileID))
                             {
                                 drSel["SERVER_ID"] = viJviewServerID;
-                                drSel["STATUS"] = 2;
+                                drSel["STATUS"] = (int)Shared.Enumerators.CacheFileStatus.ReplicaCached;
                             }
 
                         }
@@ -1194,7 +1192,7 @@ namespace AutoVue
                         // Non-numeric file IDs become 0, as elsewhere.
                         int.TryParse(drFile["FILE_ID"].ToString(), out iFileID);
                         DataRow[] drSelFile = voDsDocDetails.Tables[0].Select("FILE_ID  =  " + iFileID +
-                                                    " AND SERVER_ID = " + viJviewServerID + " AND STATUS = " + (2).ToString());
+                                                    " AND SERVER_ID = " + viJviewServerID + " AND STATUS = " + ((int)Shared.Enumerators.CacheFileStatus.ReplicaCached).ToString());
 
                         if (drSelFile == null || drSelFile.Length == 0)
                         {
@@ -1208,7 +1206,7 @@ namespace AutoVue
                             foreach (DataRow drSel in voDsDocDetails.Tables[0].Select("FILE_ID = " + iFileID))
                             {
                                 drSel["SERVER_ID"] = viJviewServerID;
-                                drSel["STATUS"] = 2;
+                                drSel["STATUS"] = (int)Shared.Enumerators.CacheFileStatus.ReplicaCached;
                             }
 
                         }
@@ -1321,7 +1319,7 @@ namespace AutoVue
                         // A non-numeric FILE_ID becomes 0, as in the other entry points.
                         int.TryParse(drFile["FILE_ID"].ToString(), out iFileID);
                         DataRow[] drSelFile = voDsDocDetails.Tables[0].Select("FILE_ID  =  " + iFileID +
-                                                    " AND SERVER_ID = " + viJviewServerID + " AND STATUS = " + (2).ToString());
+                                                    " AND SERVER_ID = " + viJviewServerID + " AND STATUS = " + ((int)Shared.Enumerators.CacheFileStatus.ReplicaCached).ToString());
 
                         if (drSelFile == null || drSelFile.Length == 0)
                         {
@@ -1335,7 +1333,7 @@ namespace AutoVue
                             foreach (DataRow drSel in voDsDocDetails.Tables[0].Select("FILE_ID = " + iFileID))
                             {
                                 drSel["SERVER_ID"] = viJviewServerID;
-                                drSel["STATUS"] = 2;
+                                drSel["STATUS"] = (int)Shared.Enumerators.CacheFileStatus.ReplicaCached;
                             }
 
                         }
@@ -1452,7 +1450,7 @@ namespace AutoVue
                         // Non-numeric file IDs parse to 0, as in the other entry points.
                         int.TryParse(drFile["FILE_ID"].ToString(), out iFileID);
                         DataRow[] drSelFile = voDsDocDetails.Tables[0].Select("FILE_ID  =  " + iFileID +
-                                                    " AND SERVER_ID = " + viJviewServerID + " AND STATUS = " + (2).ToString());
+                                                    " AND SERVER_ID = " + viJviewServerID + " AND STATUS = " + ((int)Shared.Enumerators.CacheFileStatus.ReplicaCached).ToString());
 
                         if (drSelFile == null || drSelFile.Length == 0)
                         {
@@ -1466,7 +1464,7 @@ namespace AutoVue
                             foreach (DataRow drSel in voDsDocDetails.Tables[0].Select("FILE_ID = " + iFileID))
                             {
                                 drSel["SERVER_ID"] = viJviewServerID;
-                                drSel["STATUS"] = 2;
+                                drSel["STATUS"] = (int)Shared.Enumerators.CacheFileStatus.ReplicaCached;
                             }
 
                         }
@@ -1580,7 +1578,7 @@ namespace AutoVue
                         // A non-numeric FILE_ID becomes 0 for the filter and the request.
                         int.TryParse(drFile["FILE_ID"].ToString(), out iFileID);
                         DataRow[] drSelFile = voDsDocDetails.Tables[0].Select("FILE_ID  =  " + iFileID +
-                                                    " AND SERVER_ID = " + viJviewServerID + " AND STATUS = " + (2).ToString());
+                                                    " AND SERVER_ID = " + viJviewServerID + " AND STATUS = " + ((int)Shared.Enumerators.CacheFileStatus.ReplicaCached).ToString());
 
                         if (drSelFile == null || drSelFile.Length == 0)
                         {
@@ -1594,7 +1592,7 @@ namespace AutoVue
                             foreach (DataRow drSel in voDsDocDetails.Tables[0].Select("FILE_ID = " + iFileID))
                             {
                                 drSel["SERVER_ID"] = viJviewServerID;
-                                drSel["STATUS"] = 2;
+                                drSel["STATUS"] = (int)Shared.Enumerators.CacheFileStatus.ReplicaCached;
                             }
                         }
                     }
@@ -1685,7 +1683,7 @@ namespace AutoVue
         /// without a URL or to a satellite with its validated viewer URL, and that call's result is
         /// returned as is; any exception becomes -1 with rsErr set and is logged.
         /// </summary>
-        private int RaiseReplicationRequest(int viFileID, int viserverId, bool bisForecReplicate, ref string rsErr)
+        private int RaiseReplicationRequest(int viFileID, int viserverId, bool bIsForceReplicate, ref string rsErr)
         {
             int iresult = -1;
             int iDownloadCacheSize = -1;
@@ -1723,7 +1721,7 @@ namespace AutoVue
                         // view calls; the force flag is handed through unchanged, and every caller
                         // in this form passes true.
                         iresult = oTools.RaiseReplicationRequest(viFileID, viserverId, System.Type.Missing,
-                                                bisForecReplicate, ref rsErr);
+                                                bIsForceReplicate, ref rsErr);
                         this.Cursor = Cursors.Default;
                         return iresult;
                     }
@@ -1742,7 +1740,7 @@ namespace AutoVue
                         // The satellite request carries the validated viewer URL in the slot where
                         // the main server passes Type.Missing.
                         iresult = oTools.RaiseReplicationRequest(viFileID, viserverId, sJviewServerURL,
-                                                 bisForecReplicate, ref rsErr);
+                                                 bIsForceReplicate, ref rsErr);
                         this.Cursor = Cursors.Default;
                         return iresult;
                     }
@@ -1808,7 +1806,7 @@ namespace AutoVue
                 {
                     int.TryParse(drFile["FILE_ID"].ToString(), out iFileID);
                     DataRow[] drSelFile = voDsDocDetails.Tables[0].Select("FILE_ID  =  " + iFileID +
-                                                " AND SERVER_ID = " + viJviewServerID + " AND STATUS = " + (2).ToString());
+                                                " AND SERVER_ID = " + viJviewServerID + " AND STATUS = " + ((int)Shared.Enumerators.CacheFileStatus.ReplicaCached).ToString());
 
                     if (drSelFile == null || drSelFile.Length == 0)
                     {
@@ -1820,7 +1818,7 @@ namespace AutoVue
                         // The row is then stamped with this server and STATUS 2, so a later row
                         // for the same file finds a match and is not requested again.
                         drFile["SERVER_ID"] = viJviewServerID;
-                        drFile["STATUS"] = 2;
+                        drFile["STATUS"] = (int)Shared.Enumerators.CacheFileStatus.ReplicaCached;
                     }
                 }
                 //----------------------------------------------------------------------------

@@ -36,6 +36,8 @@ namespace Shared
             /// <summary>The application a print request comes from.</summary>
             public enum PrintApplication { Autovue, Wrench, Markup, ManageDocuments, CAD }
         }
+        /// <summary>FILE_REP_CACHE.STATUS of a file whose copy the viewer server holds.</summary>
+        public enum CacheFileStatus { ReplicaCached = 2 }
     }
 
     /// <summary>DOC_INFO.DOC_STATUS values.</summary>
