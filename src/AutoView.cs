@@ -186,11 +186,8 @@ namespace AutoVue
 
                 // The manager is initialised with this form after the document is loaded. Any
                 // exception from it is swallowed, and the form stays open.
-                CWEIManager oManager = null;
-                object oForm = null;
-
-                oManager = new CWEIManager(ref oTools);
-                oForm = this;
+                CWEIManager oManager = new CWEIManager(ref oTools);
+                object oForm = this;
                 String sSection = "";
                 oManager.Initialise("AutoVue.dll", "frmAutoView", ref oForm, ref sSection);
             }

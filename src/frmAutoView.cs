@@ -136,17 +136,15 @@ namespace AutoVue
 						}
 						#endregion
 
-						Shared.CWEIManager oCWEIManager = null ; 
-						object oParamWwise = null;
-						oCWEIManager = new Shared.CWEIManager(ref oTools);
-						oParamWwise = this;
+						Shared.CWEIManager oCWEIManager = new Shared.CWEIManager(ref oTools);
+						object oForm = this;
 
 						string sCWEIErrorString = string.Empty;
 
 						// Initialise receives the form itself as a boxed object; any exception in
 						// this handler is swallowed, so the form still opens with whatever state
 						// was reached.
-						if (oCWEIManager.Initialise("AutoVue.dll", "frmAutoView", ref oParamWwise, ref sCWEIErrorString) != 1)
+						if (oCWEIManager.Initialise("AutoVue.dll", "frmAutoView", ref oForm, ref sCWEIErrorString) != 1)
 							return;
 					}
 					catch

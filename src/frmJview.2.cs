@@ -65,8 +65,7 @@ namespace AutoVue
         {
             try
             {
-                Shared.CWEIManager oCWEImanager = null;
-                oCWEImanager = new Shared.CWEIManager(ref oTools);
+                Shared.CWEIManager oCWEImanager = new Shared.CWEIManager(ref oTools);
                 object obj = this;
                 string smenuID = string.Empty;
                 oCWEImanager.Initialise("AutoVue.dll", "frmJview", ref obj, ref smenuID);

@@ -130,10 +130,8 @@ namespace AutoVue
         {
             try
             {
-                Shared.CWEIManager oCWEI = null;
-                object oSender = null;
-                oCWEI = new Shared.CWEIManager(ref oTools);
-                oSender = this;
+                Shared.CWEIManager oCWEI = new Shared.CWEIManager(ref oTools);
+                object oSender = this;
                 string srErr = string.Empty;
                 if (oCWEI.Initialise("AutoVue.dll", "frmJview", ref oSender, ref srErr) == 1)
                 {

@@ -58,7 +58,6 @@ namespace AutoVue
             int iRetVal = -1;
             string sErr = string.Empty;
             DataSet sheetsizeDataDB = new DataSet();
-            DataSet sheetsizeDataXML = new DataSet();
             try
             {
                 iRetVal = GetSheetSizeDB(ref sheetsizeDataDB, ref sErr);
@@ -319,7 +318,7 @@ namespace AutoVue
         /// document in oDs has that size, the size gets no row at all. Returns 1 on success or -1
         /// with sErr set.
         /// </summary>
-        private int MergeSheetData(ref DataSet grdSheetPrinterData, DataSet odsSheetdataDB, DataSet odsSheetdataXML, ref string sErr)
+        private int MergeSheetData(ref DataSet grdSheetPrinterData, DataSet odsSheetdataDB, DataSet odsPrinterDefaults, ref string sErr)
         {
             int iRetVal = -1;
             string sPrinterName = string.Empty;
@@ -340,16 +339,16 @@ namespace AutoVue
                     // Sizes without a code are left out, as in the sheet-size list of Load.
                     if (row["SHT_SIZE"].ToString() == string.Empty)
                         continue;
-                    if (odsSheetdataXML != null || odsSheetdataXML.Tables.Count != 0 || odsSheetdataXML.Tables[0].Rows.Count != 0)
+                    if (odsPrinterDefaults != null || odsPrinterDefaults.Tables.Count != 0 || odsPrinterDefaults.Tables[0].Rows.Count != 0)
                     {
-                        shtSizePrinter = odsSheetdataXML.Tables[0].Select("KEY_NAME = " + Convert.ToInt32(row["SHT_SIZE"].ToString()));
+                        shtSizePrinter = odsPrinterDefaults.Tables[0].Select("KEY_NAME = " + Convert.ToInt32(row["SHT_SIZE"].ToString()));
                     }
                     if (shtSizePrinter.Length > 0)
                     {
                         sPrinterName = shtSizePrinter[0]["KEY_VALUE"].ToString();
                     }
                     int iSheetSize = Convert.ToInt16(row["SHT_SIZE"].ToString());
-                    if (odsSheetdataXML == null || odsSheetdataXML.Tables.Count == 0 || odsSheetdataXML.Tables[0].Rows.Count == 0)
+                    if (odsPrinterDefaults == null || odsPrinterDefaults.Tables.Count == 0 || odsPrinterDefaults.Tables[0].Rows.Count == 0)
                     {
                         DataRow dr = grdSheetPrinterData.Tables[0].NewRow();
                         dr["SHT_SIZE"] = row["SHT_SIZE"].ToString();
@@ -362,7 +361,7 @@ namespace AutoVue
                     {
                         // KEY_NAME is matched against the size as quoted text here, for example
                         // '3'.
-                        foundSheets = odsSheetdataXML.Tables[0].Select("KEY_NAME='" + iSheetSize + "'");
+                        foundSheets = odsPrinterDefaults.Tables[0].Select("KEY_NAME='" + iSheetSize + "'");
 
                         if (foundSheets.Length > 0)
                         {
@@ -437,7 +436,7 @@ namespace AutoVue
             {
                 oDs.ReadXml(System.Windows.Forms.Application.StartupPath + @"\WrenchConfig.xml");
                 DataRow[] myRows = oDs.Tables[0].Select("APP_NAME='SEETPRINTERSETTINGS'");
-                oDs.Tables.Remove(oDs.Tables[0].TableName.ToString());
+                oDs.Tables.Remove(oDs.Tables[0].TableName);
                 oDs.Merge(myRows);
                 oDs.AcceptChanges();
                 iRetVal = 1;

@@ -466,7 +466,6 @@ namespace AutoVue
             int iRet = -1;
             string sErr = string.Empty;
             DataSet odsSheetdataDB = new DataSet();
-            DataSet odsSheetdataXML = new DataSet();
             try
             {
                 // Table 0 receives sheet sizes (SHT_SIZE, SHT_DESC) and table 1 receives pen
@@ -483,16 +482,16 @@ namespace AutoVue
                     if (oDr["SHT_DESC"] != System.DBNull.Value && oDr["SHT_SIZE"] != System.DBNull.Value && oDr["SHT_SIZE"].ToString() != string.Empty)
                         reicboSheetsizes.Items.Add(new ImageComboBoxItem(oDr["SHT_DESC"].ToString(), Convert.ToInt32(oDr["SHT_SIZE"].ToString())));
                 }
-                string[] asFileInXML = new string[1];
-                DataSet odsNativeDB = new DataSet();
+                string[] asPrinterDefaultsSql = new string[1];
+                DataSet odsPrinterDefaults = new DataSet();
                 // Aliases the defaults table to KEY_NAME / KEY_VALUE, the column names
                 // MergeSheetData looks up.
-                asFileInXML[0] = @"*,SELECT [SHEET_SIZE] as KEY_NAME,[DEFAULT_PRINTER] as KEY_VALUE FROM [PRINTER_DEFAULTS]";
-                iRet = oTools.GetData(oTools.Native, asFileInXML, ref odsNativeDB, ref sErr);
+                asPrinterDefaultsSql[0] = @"*,SELECT [SHEET_SIZE] as KEY_NAME,[DEFAULT_PRINTER] as KEY_VALUE FROM [PRINTER_DEFAULTS]";
+                iRet = oTools.GetData(oTools.Native, asPrinterDefaultsSql, ref odsPrinterDefaults, ref sErr);
                 if (iRet < 0)
                     throw new Exception(sErr);
 
-                iRet = MergeSheetData(ref grdSheetPrinterData,odsSheetdataDB,odsNativeDB,ref sErr);
+                iRet = MergeSheetData(ref grdSheetPrinterData,odsSheetdataDB,odsPrinterDefaults,ref sErr);
                 if (iRet < 0)
                     throw new Exception(sErr);
 
@@ -525,7 +524,7 @@ namespace AutoVue
                 grdDocument.MainView = gridView1;
                 // Binding the caller's own table means per-row printer edits go straight into oDs
                 // until a sheet-size choice rebinds the grid to a copy.
-                grdDocument.DataSource = oDs.Tables[0].DefaultView; ;
+                grdDocument.DataSource = oDs.Tables[0].DefaultView;
 
                 if (eprintapplication == Shared.Enumerators.ControlSettings.PrintApplication.Wrench)
                 {
@@ -543,15 +542,13 @@ namespace AutoVue
                 grdSheetPrinter.MainView = gridView2;
                 // The sheet grid is bound after its table has been replaced, so it shows the
                 // filtered copy.
-                grdSheetPrinter.DataSource = grdSheetPrinterData.Tables[0].DefaultView; ;
+                grdSheetPrinter.DataSource = grdSheetPrinterData.Tables[0].DefaultView;
 
                 //Security Code
                 try
                 {
-                    Shared.CWEIManager oCWEI = null;
-                    object oParent = null;
-                    oCWEI = new Shared.CWEIManager(ref oTools);
-                    oParent = this;
+                    Shared.CWEIManager oCWEI = new Shared.CWEIManager(ref oTools);
+                    object oParent = this;
                     string sMessage = "";
                     // Any exception from this call is swallowed, so it never stops the dialog from
                     // opening.
@@ -708,7 +705,7 @@ namespace AutoVue
         /// size 1: size 1 gets its default, size 2 is skipped because no document uses it, and size
         /// 3 gets the avx.ini printer.
         /// </summary>
-        private int MergeSheetData(ref System.Data.DataSet grdSheetPrinterData, DataSet odsSheetdataDB, DataSet odsSheetdataXML, ref string sErr)
+        private int MergeSheetData(ref System.Data.DataSet grdSheetPrinterData, DataSet odsSheetdataDB, DataSet odsPrinterDefaults, ref string sErr)
         {
             int iRet = -1;
            
@@ -724,20 +721,20 @@ namespace AutoVue
                 string WrenchViewerPrinterName = string.Empty;
                 // The avx.ini printer is the fallback for sizes that have no stored default.
                 GetDefaultWrenchPrinter(ref sErr, ref WrenchViewerPrinterName);
-                DataRow[] dtRowsXML = new DataRow[1];
+                DataRow[] drDefaults = new DataRow[1];
                 foreach (DataRow odsSheetDataRow in odsSheetdataDB.Tables[0].Rows)
                 {
                     // Sizes without a code are left out, as in the sheet-size list of Load.
                     if (odsSheetDataRow["SHT_SIZE"].ToString() == string.Empty)
                         continue;
-                    if (odsSheetdataXML != null && odsSheetdataXML.Tables.Count != 0 || odsSheetdataXML.Tables[0].Rows.Count != 0)
-                        dtRowsXML = odsSheetdataXML.Tables[0].Select("KEY_NAME = " + Convert.ToInt32(odsSheetDataRow["SHT_SIZE"].ToString()));
-                    if (dtRowsXML.Length != 0)
-                        sWrenchViewerPrinterName = dtRowsXML[0]["KEY_VALUE"].ToString();
+                    if (odsPrinterDefaults != null && odsPrinterDefaults.Tables.Count != 0 || odsPrinterDefaults.Tables[0].Rows.Count != 0)
+                        drDefaults = odsPrinterDefaults.Tables[0].Select("KEY_NAME = " + Convert.ToInt32(odsSheetDataRow["SHT_SIZE"].ToString()));
+                    if (drDefaults.Length != 0)
+                        sWrenchViewerPrinterName = drDefaults[0]["KEY_VALUE"].ToString();
                     // An out-of-range SHT_SIZE throws here, and the catch turns it into -1.
                     int iRow = Convert.ToInt16(odsSheetDataRow["SHT_SIZE"].ToString());
                     // With no default printers at all, every size gets the avx.ini printer.
-                    if (odsSheetdataXML == null || odsSheetdataXML.Tables.Count == 0|| odsSheetdataXML.Tables[0].Rows.Count == 0)
+                    if (odsPrinterDefaults == null || odsPrinterDefaults.Tables.Count == 0|| odsPrinterDefaults.Tables[0].Rows.Count == 0)
                     {
                         DataRow dRow = grdSheetPrinterData.Tables[0].NewRow();
                         dRow["SHT_SIZE"] = odsSheetDataRow["SHT_SIZE"].ToString() ;
@@ -751,15 +748,15 @@ namespace AutoVue
 
                         // The lookup quotes the size as text, matching KEY_NAME against the
                         // number's string form.
-                        dtRowsXML = odsSheetdataXML.Tables[0].Select("KEY_NAME='" + iRow + "'");
-                        if (dtRowsXML.Length != 0)
+                        drDefaults = odsPrinterDefaults.Tables[0].Select("KEY_NAME='" + iRow + "'");
+                        if (drDefaults.Length != 0)
                         {
                             // A size with a stored default is listed only if some document in oDs
                             // uses it.
                             DataRow[] drRow = oDs.Tables[0].Select("SHEET_SIZE='" + iRow + "'");
                             if (drRow.Length != 0)
                             {
-                                sWrenchViewerPrinterName = dtRowsXML[0]["KEY_VALUE"].ToString();
+                                sWrenchViewerPrinterName = drDefaults[0]["KEY_VALUE"].ToString();
                                 DataRow dRow = grdSheetPrinterData.Tables[0].NewRow();
                                 dRow["SHT_SIZE"] = odsSheetDataRow["SHT_SIZE"].ToString();
                                 dRow["SHT_DESC"] = odsSheetDataRow["SHT_DESC"].ToString();
@@ -825,7 +822,7 @@ namespace AutoVue
                 DataRow[] dRow = oDs.Tables[0].Select("APP_NAME='SEETPRINTERSETTINGS'");
                 // After the first table is removed, merging the selected rows back gives a table
                 // of the same name that holds only the rows matching APP_NAME.
-                oDs.Tables.Remove(oDs.Tables[0].TableName.ToString());
+                oDs.Tables.Remove(oDs.Tables[0].TableName);
                 oDs.Merge(dRow);
                 oDs.AcceptChanges();
                 iRet = 1;
@@ -881,7 +878,7 @@ namespace AutoVue
 
                 foreach(DataRow dr in oDs.Tables[0].Rows)
                 {
-                    dr["PRINT_CANCELLED"] = (int)1;
+                    dr["PRINT_CANCELLED"] = 1;
                 }
                 oDs.AcceptChanges();
             }
