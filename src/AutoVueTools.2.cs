@@ -97,7 +97,7 @@ namespace AutoVue
             try
             {
                 // Quoted, so a path containing spaces reaches the viewer as one argument.
-                Process oViewer = Process.Start("avwin.exe", "\"" + vsSourceFilePath + "\"");
+                Process.Start("avwin.exe", "\"" + vsSourceFilePath + "\"");
                 iRetVal = 1;
             }
             catch (Exception oEx)

@@ -753,21 +753,19 @@ namespace AutoVue
             {
                 System.Data.DataSet oWrenchConfigDs = new System.Data.DataSet();
 
-                System.Data.DataSet dsCopy = new System.Data.DataSet();
-
                 oWrenchConfigDs.ReadXml(source);
 
-                System.Data.DataRow[] datarowvalue = null;
+                System.Data.DataRow[] drPrinterSettings = null;
 
                 if (oWrenchConfigDs.Tables.Count > 0)
                 {
                     // oDs = Print Docs & Printers Dataset
                     if( oWrenchConfigDs.Tables[0].Rows.Count > 0)
                     {
-                        datarowvalue = oWrenchConfigDs.Tables[0].Select("APP_NAME='SEETPRINTERSETTINGS'");
+                        drPrinterSettings = oWrenchConfigDs.Tables[0].Select("APP_NAME='SEETPRINTERSETTINGS'");
                         // Merging DataRows adds them to a table named after their source table,
                         // which is created in oDs when absent.
-                        oDs.Merge(datarowvalue);
+                        oDs.Merge(drPrinterSettings);
                     }
                     // Added before any mapping, so the selector and Load can read PRINTER_NAME on
                     // every row.
@@ -778,7 +776,7 @@ namespace AutoVue
                         oDs.AcceptChanges();
                     }
 
-                    if (datarowvalue == null || datarowvalue.Length == 0)
+                    if (drPrinterSettings == null || drPrinterSettings.Length == 0)
                     {
                         // Merging an empty clone adds only the configuration table's schema, so
                         // the selector gets a mappings table with no rows.

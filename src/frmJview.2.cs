@@ -1430,7 +1430,6 @@ namespace AutoVue
             {
                 string sConfigPath = System.Windows.Forms.Application.StartupPath + "\\WrenchConfig.xml";
                 System.Data.DataSet oDsConfig = new DataSet();
-                System.Data.DataSet oDsConfig1 = new DataSet();
                 // A missing or unreadable config file throws, and the method returns -1.
                 oDsConfig.ReadXml(sConfigPath);
                 DataRow[] drAppNames =null;

@@ -1685,7 +1685,6 @@ namespace AutoVue
         {
             int iresult = -1;
             int iDownloadCacheSize = -1;
-            string sPath = string.Empty;
             string sJviewServerName = string.Empty;
             string sJviewServerURL = string.Empty;
             string stemp = string.Empty;
@@ -1991,7 +1990,6 @@ namespace AutoVue
                 //----------- get Data for WrenchConfig.xml file -----------------
                 string sXmlkey = Application.StartupPath + "\\WrenchConfig.xml";
                 DataSet dsTableXMl = new DataSet();
-                DataSet dsXmlDetails = new DataSet();
                 // ReadXml infers tables from the file; a missing or malformed file throws into the
                 // catch.
                 dsTableXMl.ReadXml(sXmlkey);
@@ -2263,7 +2261,6 @@ namespace AutoVue
             string sScriptMethod = string.Empty;
             string sScript = string.Empty;
             string sScriptpenName = string.Empty;
-            string sJVueUrl = string.Empty;
             //---------------------------------------------
             try
             {

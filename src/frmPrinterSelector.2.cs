@@ -220,8 +220,6 @@ namespace AutoVue
 
                 int iSheetSize = Convert.ToInt16(dtSelectedRows.Rows[0]["SHT_SIZE"].ToString());
 
-                string sSelectedPrinter = dtSelectedRows.Rows[0]["PRINTER"].ToString();
-
                 DialogResult dlg;
 
                 PrintDialog printDlg = new PrintDialog();

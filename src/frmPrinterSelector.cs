@@ -621,7 +621,6 @@ namespace AutoVue
                 // Example: choosing a printer on the row with SHT_SIZE "3" gives SheetSize 3, and
                 // every document whose SHEET_SIZE is 3 gets that printer.
                 int SheetSize = Convert.ToInt16(orgTable.Rows[0]["SHT_SIZE"].ToString());
-                string SheetPrinter = orgTable.Rows[0]["PRINTER"].ToString();
                 PrintDialog printDialog1 = new PrintDialog();
                 System.Windows.Forms.DialogResult dialogResult;
                 dialogResult = printDialog1.ShowDialog();
