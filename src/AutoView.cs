@@ -450,16 +450,16 @@ namespace AutoVue
                 File.SetAttributes(sPath.Substring(0,sPath.Length-iLen) + "\\avx.ini", FileAttributes.Normal);
                 iniOperations iniOperations1 = new iniOperations();
                 string sMessage = string.Empty;
-                string sOrioentation = string.Empty;
+                string sOrientation = string.Empty;
                 string[] sSQL = new string[1];
                 string[] sReturn = new string[1];
                 // The orientation is stored only when the read returns 1. Any other result skips
                 // the update without a message.
-                if (iniOperations1.GetPrivateProfileString(sPath.Substring(0, sPath.Length - iLen) + "\\avx.ini", "AvPrintOptions", "Orientation", ref sOrioentation, ref sMessage) == 1)
+                if (iniOperations1.GetPrivateProfileString(sPath.Substring(0, sPath.Length - iLen) + "\\avx.ini", "AvPrintOptions", "Orientation", ref sOrientation, ref sMessage) == 1)
                 {
                     // Only the value "1" maps to portrait ('P'). Every other value, including an
                     // empty string, is saved as landscape ('L').
-                    if (sOrioentation == "1")
+                    if (sOrientation == "1")
                     {
                         // The update has no WHERE clause, so it sets PREVIEW_ORIENTATION on every
                         // row of SYS_CONFIG.
