@@ -167,8 +167,8 @@ namespace AutoVue
                             {
                             }
                             // If either date fails to convert, the empty catch leaves both dates
-                            // at DateTime.MinValue. The comparison is then false, and only an
-                            // obsolete status marks the document obsolete.
+                            // at DateTime.MinValue. The comparison is then false, and only the
+                            // stored DOC_STATUS can mark the document obsolete.
                             if (dtLifeTime.Date < dtCrtDate.Date || iDocStatus == (int)Shared.DocumentStatus.OBSOLETE)
                             {
                                 iStatus = (int)Shared.DocumentStatus.OBSOLETE;
